@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum AchiAnalyticEvent
+{
+    AchiMenuOpened,
+    AchiClaimed,
+    AchiCompleted
+}

@@ -1,0 +1,11 @@
+public enum CauseOfDeath
+{
+    None,
+    Oxygen,
+    Burn,
+    Boundary,
+    Projectile,
+    Laser,
+    Shock,
+    PhaseBurn
+}

@@ -1,0 +1,8 @@
+public enum CountType
+{
+    EqualAmount,
+    MoreThan,
+    LessThan,
+    MoreThanOrEqual,
+    LessThanOrEqual
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum GameState
+{
+    Menu,
+    PausedLevel,
+    PreparingGame,
+    PlayingLevel,
+    RestartLevel,
+    FailedLevel,
+    PassedLevel
+}

@@ -1,0 +1,5 @@
+public interface IAbstractEquipmentItem
+{
+    string ItemName { get; }
+    ItemType Type { get; }
+}

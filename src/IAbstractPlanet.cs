@@ -1,0 +1,7 @@
+using UnityEngine;
+public interface IAbstractPlanet
+{
+    void StartPlanetEffect();
+
+    void StartPlanetEffectGameObject(GameObject g);
+}

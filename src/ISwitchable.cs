@@ -1,0 +1,4 @@
+public interface ISwitchable
+{
+    void SwitchPressed();
+}

@@ -1,0 +1,7 @@
+public enum ItemRarity
+{
+    Common,
+    Uncommon,
+    Rare,
+    UltraRare
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ItemType
+{
+    Helmet,
+    Body,
+    Legs
+}

@@ -1,0 +1,12 @@
+public enum PlanetType
+{
+    Normal,
+    Destructive,
+    Shooting,
+    Deadly,
+    DeadlyNShooting,
+    Asteroid,
+    BlackHole,
+    Repel,
+    Wall
+}

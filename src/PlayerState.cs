@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum PlayerState
+{
+    Grounded,
+    Flying,
+    InSpace,
+    Dead,
+    Finished
+}

@@ -1,0 +1,7 @@
+public enum PowerUpType
+{
+    Jetpack,
+    OrbitTool,
+    ScrapMagnet,
+    ScrapBoost
+}

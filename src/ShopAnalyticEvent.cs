@@ -1,0 +1,6 @@
+public enum ShopAnalyticEvent
+{
+    ShopOpened,
+    BoughtFromShop,
+    WatchedAd
+}

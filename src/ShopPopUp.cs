@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum ShopPopUp
+{
+    Jetpack,
+    OrbitTool,
+    ScrapMagnet,
+    DoubleScrap,
+    Energy,
+    MaxEnergy,
+    Scrap,
+    Premium,
+    Recovery
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum TutorialAnalyticEvent
+{
+    TutorialStarted,
+    ClosedExampleWindow,
+    PlayerJumped,
+    GotJumpBoost,
+    ClosedBoostWindow,
+    ReachedSecondPlanet,
+    TutorialCompleted
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TutorialEventType
+{
+    ZoomTutorial,
+    EnergyTutorial,
+    JumpTutorial
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class s_PlanetBreaking : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no fields or methods of its own.
+/// </summary>
+public class s_PlayerGhost : MonoBehaviour {
+
+
+
+}
