@@ -12,7 +12,7 @@ public class s_EventObjectController : MonoBehaviour {
     {
         switch (gameEventType)
         {
-            case GameEventType.DoorController:
+            case GameEventType.doorEvent:
 
                 // Objects without a door controller ignore the event.
                 if (transform.GetComponent<s_DoorController>())

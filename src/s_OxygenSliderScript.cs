@@ -80,9 +80,9 @@ public class s_OxygenSliderScript : MonoBehaviour {
         }
         // If it isnt already, set the alpha val to visible
         else {
-            // There is no fade-in while the player is in FlyingObject. The makingVisible check
+            // There is no fade-in while the player is in Flying. The makingVisible check
             // keeps repeated calls during a fade from restarting it.
-            if (s_PlayerState.instance.currentState != PlayerState.FlyingObject && currentAlphaValue < 1f && !makingVisible) {
+            if (s_PlayerState.instance.currentState != PlayerState.Flying && currentAlphaValue < 1f && !makingVisible) {
                 if (lastCoroutine != null) {
                     StopCoroutine(lastCoroutine);
                 }

@@ -121,7 +121,7 @@ public class s_PlayerActions : MonoBehaviour {
 
         if (!CheckAreaForUI(touchLoc)) {
             // Charging only starts on a planet during play; drags over UI are ignored.
-            if (currentGameState == GameState.PlayingLevel && currentPlayerState == PlayerState.OnPlanet) {
+            if (currentGameState == GameState.PlayingLevel && currentPlayerState == PlayerState.Grounded) {
                 jumpScript.GatherPower(touchLoc);
             }
         }
@@ -143,7 +143,7 @@ public class s_PlayerActions : MonoBehaviour {
 
         // The release is not UI-filtered, so a drag that ends over UI still jumps; Jump also
         // handles releases with no prior charge.
-        if (currentGameState == GameState.PlayingLevel && currentPlayerState == PlayerState.OnPlanet) {
+        if (currentGameState == GameState.PlayingLevel && currentPlayerState == PlayerState.Grounded) {
             jumpScript.Jump();
         }
     }

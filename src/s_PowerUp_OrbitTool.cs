@@ -134,7 +134,7 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 	{
 		currentPlayerState = newState;
 		// Landing, death or finishing always drops the hook.
-		if(currentPlayerState == PlayerState.Landed || currentPlayerState == PlayerState.Dead || currentPlayerState == PlayerState.Finished)
+		if(currentPlayerState == PlayerState.Grounded || currentPlayerState == PlayerState.Dead || currentPlayerState == PlayerState.Finished)
 		{
 			DisableHook();
 		}

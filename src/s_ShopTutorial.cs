@@ -1,4 +1,3 @@
-using UI_Project.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 

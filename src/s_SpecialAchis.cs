@@ -11,7 +11,7 @@ public class s_SpecialAchis : MonoBehaviour {
     {
         switch (achiType)
         {
-            case SpecialAchiType.InfiniteOrbits:
+            case SpecialAchiType.InfiniteOrbit:
                 AchievementManager.UnlockAchievement(infiniteOrbitAchi.key);
                 break;
                 

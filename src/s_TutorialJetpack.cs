@@ -62,7 +62,7 @@ public class s_TutorialJetpack : MonoBehaviour
 	{
 		// The blocking overlay drops while the player is idle and returns on any other state,
 		// unless the trigger has already released controls.
-		if (s_PlayerState.instance.currentState == PlayerState.Idle)
+		if (s_PlayerState.instance.currentState == PlayerState.Grounded)
 		{
 			transparentScreen.SetActive(false);
 		}

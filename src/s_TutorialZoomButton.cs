@@ -94,7 +94,7 @@ public class s_TutorialZoomButton : MonoBehaviour
 	public void StartTutorial(s_TutorialEvent tutorialScript)
 	{
 		// The event is shared, so the zoom tutorial reacts only to events of its own type.
-		if (tutorialScript.tutorialType == TutorialType.ZoomButton)
+		if (tutorialScript.tutorialType == TutorialEventType.ZoomTutorial)
 		{
 			tutorialUI.SetActive(true);
 			guiZoomButton.SetActive(false);

@@ -1,0 +1,40 @@
+using System;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Tells every shop-related view to refresh through updateUI, and shows the player's currencies
+/// where the menu has counters for them.
+/// </summary>
+public class s_ShopController : MonoBehaviour
+{
+    public static event Action updateUI;
+
+    public TextMeshProUGUI scrapText;
+    public TextMeshProUGUI premiumText;
+
+    /// <summary>
+    /// Called by the level menu at start so every view shows the saved amounts.
+    /// </summary>
+    public void SetUp()
+    {
+        UpdateGUI();
+    }
+
+    public void UpdateGUI()
+    {
+        if (scrapText)
+        {
+            scrapText.text = PlayerData.current.GetCurrentScrapAmount().ToString();
+        }
+        if (premiumText)
+        {
+            premiumText.text = PlayerData.current.GetCurrentPremiumCurrencyAmount().ToString();
+        }
+
+        if (updateUI != null)
+        {
+            updateUI();
+        }
+    }
+}
