@@ -48,6 +48,20 @@ public static partial class Scenes
     {
         var controller = Build.Obj("GameController", null, "GameController").Add<s_GameController>();
         controller.loadingScreen = Build.Obj("LoadingScreen", controller.gameObject, null, false);
+        Build.Obj("AnalyticsManager").Add<s_AnalyticsManager>();
+        Build.Obj("AdManager").Add<s_AdManager>(a =>
+        {
+            a.usingUnityAds = a.usingChartboostAds = true;
+            a.doubleScrapZoneId = "doubleScrapVideo";
+            a.scrapResetZoneId = "levelScrapResetVideo";
+            a.scrapRecoverZoneId = "scrapRecoverVideo";
+            a.dailyGiftZoneId = "dailyGiftAdVideo";
+            a.levelStartZoneId = "levelStartVideo";
+            a.scrapBoostZoneId = "scrapBoostVideo";
+            a.scrapMagnetZoneId = "scrapMagnetVideo";
+            a.dailyGiftCooldownInMinutes = 1440;
+            a.scrapRecoverCooldownInMinutes = a.scrapBoostCooldownInMinutes = a.scrapMagnetCooldownInMinutes = 30;
+        });
         var sound = Build.Obj("SoundManager", null, "AudioManager").Add<s_SoundScript>();
         sound.sourceSFX = Build.Obj("SFX", sound.gameObject).Add<AudioSource>();
         sound.sourceMusic = Build.Obj("Music", sound.gameObject).Add<AudioSource>();

@@ -13,6 +13,17 @@ public class s_ShopController : MonoBehaviour
     public TextMeshProUGUI scrapText;
     public TextMeshProUGUI premiumText;
 
+    // A level bought on the map changes the scrap or premium amount shown here.
+    private void OnEnable()
+    {
+        s_MenuLevelPlanet.OnLevelUnlock += UpdateGUI;
+    }
+
+    private void OnDisable()
+    {
+        s_MenuLevelPlanet.OnLevelUnlock -= UpdateGUI;
+    }
+
     /// <summary>
     /// Called by the level menu at start so every view shows the saved amounts.
     /// </summary>

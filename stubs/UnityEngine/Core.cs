@@ -535,26 +535,25 @@ namespace UnityEngine
         {
             if (root.isAsset || root.destroyed) return;
             bool now = root.activeInHierarchy;
-            if (now == wasActive) return;
-            foreach (var go in Subtree(root))
-            {
-                if (go.pending || go.destroyed) continue;
-                if (now)
+            if (now != wasActive) Switch(root, root, now);
+        }
+
+        /// <summary>Walks the part of the subtree whose own active flags are on (the root's flag aside).</summary>
+        static void Switch(GameObject go, GameObject root, bool on)
+        {
+            if (go != root && !go.active) return;
+            if (!go.pending && !go.destroyed)
+                foreach (var c in go.components.ToArray())
                 {
-                    if (!go.activeInHierarchy) continue;
-                    foreach (var c in go.components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.destroyed) Wake(mb);
+                    if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
+                    if (on) Wake(mb);
+                    else if (mb.awoken)
+                    {
+                        mb.StopAllCoroutines();
+                        if (mb.enabled) Send(mb, "OnDisable");
+                    }
                 }
-                else if (go.active)
-                {
-                    foreach (var c in go.components.ToArray())
-                        if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
-                        {
-                            mb.StopAllCoroutines();
-                            if (mb.enabled) Send(mb, "OnDisable");
-                        }
-                }
-            }
+            foreach (var child in go.transform.children.ToArray()) Switch(child.gameObject, root, on);
         }
 
         internal static void MakeAsset(GameObject root)
