@@ -48,6 +48,7 @@ public static partial class Scenes
     {
         var controller = Build.Obj("GameController", null, "GameController").Add<s_GameController>();
         controller.loadingScreen = Build.Obj("LoadingScreen", controller.gameObject, null, false);
+        controller.skinMenu = SkinMenu(controller.gameObject);
         Build.Obj("AnalyticsManager").Add<s_AnalyticsManager>();
         Build.Obj("AdManager").Add<s_AdManager>(a =>
         {

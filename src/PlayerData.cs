@@ -536,16 +536,21 @@ public class PlayerData
 
     #region Skins
     /// <summary>
-    /// Lists every skin in Resources/PlayerSkins, the folder s_PlayerSkin loads skins from.
+    /// Lists every skin in Resources/PlayerSkins, the folder s_PlayerSkin loads skins from; the
+    /// equipment parts in its subfolders are not skins. The default skin is owned from the start.
     /// </summary>
     public void FillSkinsList()
     {
         UnityEngine.Object[] skins = Resources.LoadAll(skinResourcePath);
         foreach (UnityEngine.Object skin in skins)
         {
+            if (skin is GameObject go && go.GetComponent<IAbstractEquipmentItem>() != null)
+                continue;
             if (!allSkinNames.Contains(skin.name))
                 allSkinNames.Add(skin.name);
         }
+        if (!boughtSkinNames.Contains(DefaultSkinName))
+            boughtSkinNames.Add(DefaultSkinName);
         skinListFirstTimeSetupComplete = true;
     }
 

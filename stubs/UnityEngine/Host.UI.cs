@@ -19,7 +19,9 @@ namespace UnityEngine
                 Button button = go.GetComponent<Button>();
                 if (button == null || !button.enabled || !button.interactable)
                     continue;
-                button.onClick.Invoke();
+                // As the event system does, an exception in a listener is logged and the game goes on.
+                try { button.onClick.Invoke(); }
+                catch (System.Exception e) { Engine.Report(e, button, "onClick"); }
                 return true;
             }
             return false;
@@ -36,7 +38,8 @@ namespace UnityEngine
                 Toggle toggle = go.GetComponent<Toggle>();
                 if (toggle == null || !toggle.enabled || !toggle.interactable)
                     continue;
-                toggle.isOn = on;
+                try { toggle.isOn = on; }
+                catch (System.Exception e) { Engine.Report(e, toggle, "onValueChanged"); }
                 return true;
             }
             return false;
