@@ -1,11 +1,12 @@
 using System;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The level's UI, on the object named and tagged "GameUI": the task rows and their completed
 /// look, the end-of-level task effects, the all-tasks reward and the raycast blocker that covers
-/// the buttons while a jump is charged.
+/// the buttons while a jump is charged, and the end panels: passed, or failed with the cause of death.
 /// </summary>
 public class s_GameUIController : MonoBehaviour
 {
@@ -21,6 +22,54 @@ public class s_GameUIController : MonoBehaviour
     [Header("Raycast block")]
     // Covers the buttons while a jump is charged, so the drag does not press them.
     public GameObject raycastBlocker;
+
+    [Header("End panels")]
+    public GameObject levelPassedPanel;
+    public GameObject levelFailedPanel;
+    public TextMeshProUGUI deathText;
+    public s_DeathTexts deathTexts;
+
+    void OnEnable()
+    {
+        s_GameController.OnStateChange += GameStateChanged;
+    }
+
+    void OnDisable()
+    {
+        s_GameController.OnStateChange -= GameStateChanged;
+    }
+
+    void GameStateChanged(GameState newState)
+    {
+        if (newState == GameState.PassedLevel)
+        {
+            levelPassedPanel.SetActive(true);
+        }
+        else if (newState == GameState.FailedLevel)
+        {
+            deathText.text = deathTexts.GetDeathString(s_PlayerDeath.instance.currentCause);
+            levelFailedPanel.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// The end panels' retry button: the level starts over as from the menu (scrap banked on RestartLevel).
+    /// </summary>
+    public void RetryLevel()
+    {
+        s_GameController gameCont = s_GameController.gameControllerSingleton;
+        gameCont.ChangeGameState(GameState.RestartLevel);
+        gameCont.ChangeGameState(GameState.PreparingGame);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+    }
+
+    /// <summary>
+    /// The end panels' map button; the persistent controller is not in the level scene to wire to.
+    /// </summary>
+    public void LoadMainMenu()
+    {
+        s_GameController.gameControllerSingleton.LoadMainMenu();
+    }
 
     public void SetTaskTitles(s_BaseTask[] tasks)
     {

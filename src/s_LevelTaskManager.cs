@@ -31,6 +31,15 @@ public class s_LevelTaskManager : MonoBehaviour
 		instance = this;
 	}
 
+	// The level's first play stores its entry, with these tasks, for the bests and the level menu.
+	void Start()
+	{
+		InitializeTaskManager();
+		if (PlayerData.current.ReturnLevelByID(currentSceneID) == null)
+			PlayerData.current.AddLevel(new Level(currentSceneID, currentSceneName, GetLevelTasksObjects()));
+		SetLevel();
+	}
+
 	public void InitializeTaskManager()
 	{
 		currentSceneID = SceneManager.GetActiveScene().buildIndex;

@@ -87,6 +87,12 @@ public class s_LevelTimer : MonoBehaviour
     public void LoadCheckpoint()
     {
         levelTime = savedTime;
+        // A continue plays on from the checkpoint: the level timer that the failure stopped counts again.
+        if (isLevelTimer)
+        {
+            playing = true;
+            StartCoroutine(LevelTimer());
+        }
     }
 
     private void OnStateChange(GameState newState)
