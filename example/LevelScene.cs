@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Level N's base: the player on the start planet, planets zig-zagging up to the black hole, the boundary, the camera,
-/// the touch controls, the level UI with its end panels, the level's tasks and analytics. Levels differ only in where
+/// the touch controls, the level UI with its end panels and analytics. Levels differ only in where
 /// the black hole sits.
 /// </summary>
 public static partial class Scenes
@@ -29,7 +29,6 @@ public static partial class Scenes
         LevelPlayer(start);
         LevelUI(player.GetComponent<s_CheckpointManager>());
         LevelCamera();
-        LevelTasks();
         // Each scene has its own analytics hub; the level's reports the timer's time and the cause of death.
         Build.Obj("AnalyticsManager").Add<s_AnalyticsManager>(a =>
         {
@@ -214,29 +213,5 @@ public static partial class Scenes
         var b = Build.Button(name, panel, null);
         Build.Tmp(name + "Label", b.gameObject, label);
         return b;
-    }
-
-    /// <summary>The level's three tasks (placeholders none of this level's plays completes, until the level's scrap
-    /// counter banks task rewards); the manager stores the level's entry in the save on its first play.</summary>
-    static void LevelTasks()
-    {
-        var manager = Build.Obj("LevelTaskManager").Add<s_LevelTaskManager>(m => m.allTaskCompletedReward = 100);
-        manager.levelTasks = new[]
-        {
-            LevelTask(manager, TaskType.planetsVisited, CountType.MoreThanOrEqual, 3),
-            LevelTask(manager, TaskType.gravityFieldsHit, CountType.MoreThanOrEqual, 5),
-            LevelTask(manager, TaskType.timeSpentOnLevel, CountType.LessThan, 2),
-        };
-    }
-
-    static s_BaseTask LevelTask(s_LevelTaskManager manager, TaskType type, CountType count, float amount)
-    {
-        return Build.Obj("Task_" + type, manager.gameObject).Add<s_BaseTask>(t =>
-        {
-            t.taskType = type;
-            t.countType = count;
-            t.checkpointAmount = amount;
-            t.scrapAmount = 50;
-        });
     }
 }

@@ -69,6 +69,7 @@ public static partial class Scenes
         foreach (var f in typeof(s_SoundScript).GetFields())
             if (f.FieldType == typeof(AudioClip)) f.SetValue(sound, Build.Clip(f.Name));
         Build.Obj("AntiCheat").Add<s_AntiCheatInit>();
+        AchiManager();
     }
 
     static void Menu()

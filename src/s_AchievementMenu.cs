@@ -21,12 +21,14 @@ public class s_AchievementMenu : MonoBehaviour
     {
         s_ShopController.updateUI += UpdateAchiProgress;
         s_AchiMenuObject.OnRewardAvailable += ActivateExclamationMark;
+        s_AchiMenuObject.OnRewardClaimed += UpdateAchiProgress;
     }
 
     private void OnDisable()
     {
         s_ShopController.updateUI -= UpdateAchiProgress;
         s_AchiMenuObject.OnRewardAvailable -= ActivateExclamationMark;
+        s_AchiMenuObject.OnRewardClaimed -= UpdateAchiProgress;
     }
 
     /// <summary>

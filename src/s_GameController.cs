@@ -96,6 +96,11 @@ public class s_GameController : MonoBehaviour
             if (currentLevelID > PlayerData.current.GetHighestLevelPassed())
             {
                 PlayerData.current.SetHighestLevelPassed(currentLevelID);
+                // A level passed for the first time is progress for the achievements.
+                if (s_AchiManager.achiManagerSingleton)
+                {
+                    s_AchiManager.achiManagerSingleton.LevelCompleted();
+                }
             }
             SaveLoadData.Save();
         }

@@ -82,6 +82,7 @@ public class s_LevelTaskManager : MonoBehaviour
 				item.CheckCompletion(item.currentAmount, item.checkpointAmount);
 				item.StopFollowingTask();
 			}
+			CheckAllTaskCompletition();
 			StartCoroutine(RewardPlayer());
 		}
 	}

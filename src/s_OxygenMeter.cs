@@ -210,7 +210,7 @@ public class s_OxygenMeter : MonoBehaviour {
 		{
 			animationScript.SetAnimatorTrigger("LowOxygen");
 		}
-		else if (currentOxygenAmount > lowOxygenAmount && animationScript.CurrentAnimIsName("LowOxygen2"))
+		else if (currentOxygenAmount > lowOxygenAmount && animationScript.CurrentAnimIsName("low oxygen2"))
 		{
 			animationScript.SetAnimatorTrigger("NormalOxygen");
 		}

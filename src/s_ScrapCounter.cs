@@ -1,7 +1,9 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class s_ScrapCounter : MonoBehaviour
 {
@@ -171,6 +173,12 @@ public class s_ScrapCounter : MonoBehaviour
     {
         if(scrapCollected > 0)
         {
+            // The level's reset countdown (s_LevelResetTimer) runs from when its scrap was collected.
+            Level lvl = PlayerData.current.ReturnLevelByID(SceneManager.GetActiveScene().buildIndex);
+            if (lvl != null)
+            {
+                lvl.SetCollectionTime(DateTime.Now);
+            }
             UpdatePlayerData(scrapCollected);
 
             s_AnalyticsManager.analyticsManager.ScrapSourceEvents(ScrapSource.ScrapSourceLevel, scrapCollected);
