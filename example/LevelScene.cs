@@ -19,11 +19,19 @@ public static partial class Scenes
         LevelPlanet("BarrenPlanet", 7, 3, 1f, 3f, false);
         LevelPlanet("OxygenPlanet", 0, 8, 1f, 3f, true);
         LevelBlackHole(7 + 0.2f * n, 12);
+        LevelFrame(start, new Vector2(3.5f, 6), new Vector2(24, 28));
+    }
 
-        var boundary = Build.Obj("Boundary").At(3.5f, 6).Add<BoxCollider2D>(b => { b.size = new Vector2(24, 28); b.isTrigger = true; });
+    /// <summary>What a level holds around its planets: the boundary of that centre and size (the camera's is 4 smaller),
+    /// the touch controls, the player on the start planet's core, the UI, the camera and the analytics.</summary>
+    static void LevelFrame(GameObject start, Vector2 centre, Vector2 size)
+    {
+        // Both on the "Ignore Raycast" layer (2), so that lasers look through them.
+        var boundary = Build.Obj("Boundary").At(centre.x, centre.y).Add<BoxCollider2D>(b => { b.size = size; b.isTrigger = true; });
         boundary.gameObject.Add<s_BoundaryReset>();
-        Build.Obj("CameraBoundaries", null, "CameraBoundaries").At(3.5f, 6)
-            .Add<BoxCollider2D>(b => { b.size = new Vector2(20, 24); b.isTrigger = true; });
+        boundary.gameObject.layer = 2;
+        Build.Obj("CameraBoundaries", null, "CameraBoundaries").At(centre.x, centre.y)
+            .Add<BoxCollider2D>(b => { b.size = size - new Vector2(4, 4); b.isTrigger = true; }).gameObject.layer = 2;
 
         Build.Obj("ControlManager").Add<s_PlayerControlManager>();
         LevelPlayer(start);
@@ -58,7 +66,7 @@ public static partial class Scenes
         return field.Add<s_PlanetGravity>(g => g.canRestoreOxygen = restoresOxygen);
     }
 
-    static void LevelBlackHole(float x, float y)
+    static GameObject LevelBlackHole(float x, float y)
     {
         var hole = Build.Obj("BlackHole").At(x, y);
         var gravity = LevelGravity(hole, 3.5f, false);
@@ -67,6 +75,7 @@ public static partial class Scenes
         core.Add<CircleCollider2D>(c => c.radius = 0.6f);
         core.Add<s_PlanetCoreCollide>();
         core.Add<s_Planet_BlackHole>(b => b.gravityScript = gravity);
+        return hole;
     }
 
     /// <summary>The player standing on top of the start planet's core, as its child.</summary>
@@ -81,6 +90,9 @@ public static partial class Scenes
         renderer.Add<SpriteRenderer>();
         renderer.Add<Animator>();
         renderer.Add<s_PlayerAnimation>();
+        // The skin's body; s_PlayerSkin swaps it for the equipped skin.
+        var body = Build.Obj("Body", renderer);
+        renderer.Add<s_PlayerSkin>(s => s.equippedSkin = body);
         var particles = Build.Obj("PlayerParticleEffects", go).Add<s_PlayerParticleEffects>();
         foreach (var f in typeof(s_PlayerParticleEffects).GetFields())
             if (f.FieldType == typeof(ParticleSystem)) f.SetValue(particles, Build.Obj(f.Name, particles.gameObject).Add<ParticleSystem>());

@@ -14,8 +14,13 @@ public static partial class Scenes
     public const int PlanetLayer = 8;
 
     /// <summary>The planets' places on the map. The camera stays at the origin (its pan limits are the map),
-    /// so planet N is on screen at x 386/694 px and y 576, 1056, 1536 px.</summary>
-    static readonly Vector2[] planetPlaces = { new Vector2(-0.8f, -2f), new Vector2(0.8f, 0.5f), new Vector2(-0.8f, 3f) };
+    /// so planet N is on screen at x 386/694 px and y 576, 1056, 1536 px. The hazard levels' planets follow at the
+    /// screen's sides (x 156/924 px).</summary>
+    static readonly Vector2[] planetPlaces = { new Vector2(-0.8f, -2f), new Vector2(0.8f, 0.5f), new Vector2(-0.8f, 3f),
+        new Vector2(2f, 2.5f), new Vector2(-2f, 0.6f), new Vector2(2f, -1.4f), new Vector2(-2f, -3.4f) };
+
+    /// <summary>The scene of map level n: "LevelN", then the hazard levels.</summary>
+    static string LevelScene(int n) => n <= LevelCount ? "Level" + n : "Hazards" + (n - LevelCount);
 
     static partial void MenuMap()
     {
@@ -77,14 +82,15 @@ public static partial class Scenes
         selection.levelCanvasScript = canvas;
         selection.levelScreenPlayButton = canvas.playButtonPanel;
 
-        // The chapter: level planets 1..3 (the third is bought with scrap), each drawing its line to the next.
+        // The chapter: level planets 1..3 (the third is bought with scrap) and the hazard levels' planets, each
+        // drawing its line to the next.
         var chapter = Build.Obj("ChapterOne", null, "Chapter").Add<s_Chapter>();
-        var planets = new s_MenuLevelPlanet[LevelCount];
-        for (int n = 1; n <= LevelCount; n++)
+        var planets = new s_MenuLevelPlanet[planetPlaces.Length];
+        for (int n = 1; n <= planets.Length; n++)
             planets[n - 1] = Planet(chapter.gameObject, n);
-        for (int n = 1; n < LevelCount; n++)
+        for (int n = 1; n < planets.Length; n++)
             planets[n - 1].nextPlanet = planets[n].transform;
-        planets[LevelCount - 1].drawLine = false;
+        planets[planets.Length - 1].drawLine = false;
         chapter.FindChildren();
         selection.selectedChapter = selection.chapterOne = chapter.transform;
 
@@ -107,8 +113,8 @@ public static partial class Scenes
         var collider = go.Add<CircleCollider2D>(c => c.radius = 0.8f);
         var planet = go.Add<s_MenuLevelPlanet>(p =>
         {
-            p.level = new LevelIndex { value = n, levelName = "Level" + n };
-            p.levelName = "Level" + n;
+            p.level = new LevelIndex { value = n, levelName = LevelScene(n) };
+            p.levelName = LevelScene(n);
             p.levelNumber = n;
             p.levelCollider = collider;
             p.animator = go.Add<Animator>();

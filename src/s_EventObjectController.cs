@@ -14,10 +14,10 @@ public class s_EventObjectController : MonoBehaviour {
         {
             case GameEventType.doorEvent:
 
-                // Objects without a door controller ignore the event.
-                if (transform.GetComponent<s_DoorController>())
+                // Every switchable object takes the press (a door, a laser wall, a rocket); others ignore it.
+                if (transform.GetComponent<ISwitchable>() != null)
                 {
-                    transform.GetComponent<s_DoorController>().SwitchPressed();
+                    transform.GetComponent<ISwitchable>().SwitchPressed();
                 }
 
                 break;
