@@ -33,6 +33,8 @@ public static partial class Scenes
     static partial void LevelScrapAndTasks(int n);
     static partial void LevelPowerUps(int n);
     static partial void LevelAdsTutorials(int n);
+    static partial void LevelPowerUpTutorials(int n);
+    static partial void IntroSet(GameObject camera);
 
     /// <summary>A level scene; the persistent managers come from the menu, as the game is always started there.</summary>
     static void Level(int n)
@@ -41,6 +43,7 @@ public static partial class Scenes
         LevelScrapAndTasks(n);
         LevelPowerUps(n);
         LevelAdsTutorials(n);
+        LevelPowerUpTutorials(n);
     }
 
     /// <summary>The persistent managers the first scene holds; each keeps one copy across scene loads.</summary>
@@ -109,7 +112,9 @@ public static partial class Scenes
     /// <summary>The intro's cutscene ends by loading the menu again.</summary>
     static void Intro()
     {
-        Build.Obj("IntroCamera", null, "MainCamera").Add<Camera>();
+        var camera = Build.Obj("IntroCamera", null, "MainCamera");
+        camera.Add<Camera>();
+        IntroSet(camera);
         Build.Obj("IntroEnd").Add<s_LoadLevel>(l => l.levelToLoad = "MainMenu");
     }
 }

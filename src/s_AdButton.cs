@@ -28,9 +28,10 @@ public class s_AdButton : MonoBehaviour {
 
 
     /// <summary>
-    /// The saved cooldown is restored on start so the button stays locked after relaunch.
+    /// The saved cooldown is restored on wake so the button stays locked after relaunch, also at the
+    /// refresh of the panel's first opening, which comes before Start.
     /// </summary>
-    void Start()
+    void Awake()
     {
         cooldownTimer.text = string.Empty;
         if (hasCooldown)

@@ -143,7 +143,8 @@ public class s_AdManager : MonoBehaviour
     public void ShowCBRewardedVideo()
     {
         // Subscribed even when nothing is cached, so the next completed Chartboost video still
-        // triggers the reward.
+        // triggers the reward; removed first, so a video that was not completed leaves no second handler.
+        Chartboost.didCompleteRewardedVideo -= didCompleteRewardedVideo;
         Chartboost.didCompleteRewardedVideo += didCompleteRewardedVideo;
         if (Chartboost.hasRewardedVideo(CBLocation.HomeScreen))
         {

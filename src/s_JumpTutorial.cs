@@ -166,8 +166,7 @@ public class s_JumpTutorial : MonoBehaviour
 
         while (isZooming)
         {
-            // Perspective cameras only; with an orthographic camera the loop never moves or ends.
-            if (!mainCamera.orthographic)
+            // The pan moves the camera's position, so it works with the levels' orthographic camera too.
             {
                 if (!reachedPlayer)
                 {

@@ -29,6 +29,18 @@ public class s_PremiumPowerUpsManager : MonoBehaviour {
 		CheckActiveStatus();
 	}
 
+	void OnEnable(){
+		s_AdManager.OnBoostAdFinished += AdActivation;
+		s_AdManager.OnMagnetAdFinished += AdActivation;
+		s_AdManager.OnScrapRecoverAdFinished += AdActivation;
+	}
+
+	void OnDisable(){
+		s_AdManager.OnBoostAdFinished -= AdActivation;
+		s_AdManager.OnMagnetAdFinished -= AdActivation;
+		s_AdManager.OnScrapRecoverAdFinished -= AdActivation;
+	}
+
 	IEnumerator Timer(){
 		while(scrapMagnetActive || doubleScrapActive){
 

@@ -50,6 +50,7 @@ public class s_ScrapCounter : MonoBehaviour
         s_scrapController.OnScrapActive += AddToScrapList;
         s_GameController.OnStateChange += OnStateChange;
         s_BaseTask.OnTaskRewardGiven += AddTaskScrap;
+        s_AdManager.OnDoubleScrapAdFinished += DoubleScrapAdFinished;
         // Removing before adding keeps each handler subscribed once, even if OnEnable runs again
         // without a matching OnDisable.
         s_CheckpointManager.OnSetCheckpoint -= SetCheckpoint;
@@ -66,9 +67,20 @@ public class s_ScrapCounter : MonoBehaviour
         s_scrapController.OnScrapActive -= AddToScrapList;
         s_GameController.OnStateChange -= OnStateChange;
         s_BaseTask.OnTaskRewardGiven -= AddTaskScrap;
+        s_AdManager.OnDoubleScrapAdFinished -= DoubleScrapAdFinished;
         s_CheckpointManager.OnSetCheckpoint -= SetCheckpoint;
         s_CheckpointManager.OnSaveCheckpoint -= SaveCheckpoint;
         s_CheckpointManager.OnLoadCheckpoint -= LoadCheckpoint;
+    }
+
+    /// <summary>
+    /// The passed panel's double scrap ad pays the level's banked scrap once more.
+    /// </summary>
+    public void DoubleScrapAdFinished(AdType type)
+    {
+        UpdatePlayerData(currentCollected);
+        s_AnalyticsManager.analyticsManager.ScrapSourceEvents(ScrapSource.ScrapSourceDoubleAd, currentCollected);
+        collectedScrapCounter.text = "+" + (currentCollected * 2).ToString();
     }
 
     /// <summary>

@@ -19,16 +19,7 @@ public class HazardTests
     static bool WallOn => Get<BoxCollider2D>("LaserWall").enabled;
 
     /// <summary>Hazard level k from the menu, as its play button loads it, after the start zoom.</summary>
-    static void Play(int k)
-    {
-        World.BootToMenu();
-        s_GameController game = s_GameController.gameControllerSingleton;
-        game.currentLevelID = Scenes.LevelCount + k;
-        game.allowStartZoom = true;
-        game.ChangeGameState(GameState.PreparingGame);
-        SceneManager.LoadScene(Scenes.LevelCount + k);
-        Host.Seconds(3);
-    }
+    static void Play(int k) => World.PlayLevel(Scenes.LevelCount + k);
 
     static void Jump(Vector2 drag, float seconds)
     {

@@ -16,15 +16,7 @@ public class LevelPlayTests
     static string Text(string name) => World.Get<TMPro.TextMeshProUGUI>(name).text;
 
     /// <summary>Goes to level n as the map's play button does, and waits out the start zoom.</summary>
-    static void Play(int n)
-    {
-        World.BootToMenu();
-        Game.currentLevelID = n;
-        Game.allowStartZoom = true;
-        Game.ChangeGameState(GameState.PreparingGame);
-        SceneManager.LoadScene(n);
-        Host.Seconds(3);
-    }
+    static void Play(int n) => World.PlayLevel(n);
 
     /// <summary>A finger down in the screen's middle, moved by drag as Device.Drag moves it, not lifted.</summary>
     static void Hold(Vector2 drag)

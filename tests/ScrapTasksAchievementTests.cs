@@ -20,16 +20,7 @@ public class ScrapTasksAchievementTests
         Analytics.events.Count(e => e.name == name && e.eventData.TryGetValue(key, out var v) && v.ToString() == value.ToString());
 
     /// <summary>Goes to level n as the map's play button does, and waits out the start zoom.</summary>
-    static void Play(int n, string path = null)
-    {
-        World.Boot(path);
-        var game = s_GameController.gameControllerSingleton;
-        game.currentLevelID = n;
-        game.allowStartZoom = true;
-        game.ChangeGameState(GameState.PreparingGame);
-        SceneManager.LoadScene(n);
-        Host.Seconds(3);
-    }
+    static void Play(int n, string path = null) => World.PlayLevel(n, path);
 
     static void Jump(Vector2 drag, float seconds = 2.5f)
     {

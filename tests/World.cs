@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,6 +27,25 @@ public static class World
         string path = Boot();
         Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         return path;
+    }
+
+    /// <summary>Goes to level n as the map's play button does, for a player past the levels' jump and zoom
+    /// tutorials, and waits out the start zoom.</summary>
+    public static void PlayLevel(int n, string dataPath = null)
+    {
+        Boot(dataPath);
+        foreach (int id in new[] { Scenes.JumpTutorialID, Scenes.ZoomTutorialID })
+        {
+            var done = new MenuEvent(id);
+            done.SetAsCompleted();
+            if (PlayerData.current.ReturnMenuEventByID(id) == null) PlayerData.current.AddMenuEvent(done);
+        }
+        var game = s_GameController.gameControllerSingleton;
+        game.currentLevelID = n;
+        game.allowStartZoom = true;
+        game.ChangeGameState(GameState.PreparingGame);
+        SceneManager.LoadScene(n);
+        Host.Seconds(3);
     }
 
     public static GameObject Find(string name) => Host.Find(name);
