@@ -84,7 +84,7 @@ public static partial class Scenes
         reset.levelResetText = Build.Tmp("ResetText", reset.gameObject);
         reset.cooldownTimer = Build.Tmp("ResetCountdown", reset.gameObject);
         reset.resetScrapButton = Build.Button("ResetScrapButton", reset.gameObject, reset.ScrapReset, false);
-        passed.Add<ShowClip>(c => { c.length = 0.5f; c.events.AddListener(reset.SetCounter); });
+        passed.Add<MenuClip>(c => { c.length = 0.5f; c.events.AddListener(reset.SetCounter); });
 
         LevelTasks(n);
     }
@@ -109,24 +109,5 @@ public static partial class Scenes
         var goals = Build.Obj("Goals", gameUI);
         Build.Tmp("FinishLabel", Build.Obj("GoalFinish", goals).Add<s_FinishLevelTask>().gameObject, "Finish the level");
         Build.Tmp("NoDeathLabel", Build.Obj("GoalNoDeath", goals).Add<s_DoNotDieTask>().gameObject, "Don't die");
-    }
-}
-
-/// <summary>Stand-in for a panel's pop-up animation clip (the art): it plays whenever the panel is shown and calls its
-/// animation events when it ends, in real time as UI animators run.</summary>
-public class ShowClip : MonoBehaviour
-{
-    public float length;
-    public UnityEvent events = new UnityEvent();
-
-    void OnEnable()
-    {
-        StartCoroutine(Play());
-    }
-
-    IEnumerator Play()
-    {
-        yield return new WaitForSecondsRealtime(length);
-        events.Invoke();
     }
 }

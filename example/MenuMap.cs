@@ -196,7 +196,8 @@ public static partial class Scenes
 
 /// <summary>Stand-in for one animation clip of a blank animator (the art): when a script sets the clip's
 /// parameter (a trigger, or a bool turned on) the clip plays for its length and then calls its animation
-/// events. A clip that keyframes its object off deactivates it, which resets the animator as Unity does.</summary>
+/// events, in real time as UI animators run; a clip without a parameter is the pop-up that plays whenever its
+/// object is shown. A clip that keyframes its object off deactivates it, which resets the animator as Unity does.</summary>
 public class MenuClip : MonoBehaviour
 {
     public string parameter;
@@ -205,8 +206,14 @@ public class MenuClip : MonoBehaviour
     public UnityEvent events = new UnityEvent();
     bool armed = true;
 
+    void OnEnable()
+    {
+        if (parameter == null) StartCoroutine(Play(null));
+    }
+
     void Update()
     {
+        if (parameter == null) return;
         Animator animator = GetComponent<Animator>();
         if (animator.GetTrigger(parameter))
         {
@@ -229,7 +236,7 @@ public class MenuClip : MonoBehaviour
 
     IEnumerator Play(Animator animator)
     {
-        yield return new WaitForSeconds(length);
+        yield return new WaitForSecondsRealtime(length);
         events.Invoke();
         if (deactivatesObject)
         {
