@@ -60,13 +60,7 @@ public class AdsEventsTutorialTests
         Host.Seconds(3);
     }
 
-    static void Jump(float dx, float dy, float seconds = 2.5f)
-    {
-        Host.Touches.Add(new Vector2(540, 900));
-        for (int i = 0; i <= 10; i++) { Host.Touches[0] = new Vector2(540 + dx * i / 10f, 900 + dy * i / 10f); Host.Frame(); }
-        Host.Touches.Clear();
-        Host.Seconds(seconds);
-    }
+    static void Jump(float dx, float dy, float seconds = 2.5f) => World.Jump(new Vector2(dx, dy), seconds);
 
     [Fact]
     public void TheJumpTutorialCapsTheFirstJumpUntilTheBoostIsTakenAndCompletesOnPassingTheLevel()

@@ -21,17 +21,7 @@ public class HazardTests
     /// <summary>Hazard level k from the menu, as its play button loads it, after the start zoom.</summary>
     static void Play(int k) => World.PlayLevel(Scenes.LevelCount + k);
 
-    static void Jump(Vector2 drag, float seconds)
-    {
-        Host.Touches.Add(new Vector2(540, 900));
-        for (int i = 0; i <= 10; i++)
-        {
-            Host.Touches[0] = new Vector2(540, 900) + drag * (i / 10f);
-            Host.Frame();
-        }
-        Host.Touches.Clear();
-        Host.Seconds(seconds);
-    }
+    static void Jump(Vector2 drag, float seconds) => World.Jump(drag, seconds);
 
     static void Fails(CauseOfDeath cause, string text)
     {

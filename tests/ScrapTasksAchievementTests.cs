@@ -22,17 +22,7 @@ public class ScrapTasksAchievementTests
     /// <summary>Goes to level n as the map's play button does, and waits out the start zoom.</summary>
     static void Play(int n, string path = null) => World.PlayLevel(n, path);
 
-    static void Jump(Vector2 drag, float seconds = 2.5f)
-    {
-        Host.Touches.Add(new Vector2(540, 900));
-        for (int i = 0; i <= 10; i++)
-        {
-            Host.Touches[0] = new Vector2(540, 900) + drag * (i / 10f);
-            Host.Frame();
-        }
-        Host.Touches.Clear();
-        Host.Seconds(seconds);
-    }
+    static void Jump(Vector2 drag, float seconds = 2.5f) => World.Jump(drag, seconds);
 
     /// <summary>Three jumps to the black hole, and the passed panel's counting.</summary>
     static void PassInThreeJumps()

@@ -48,6 +48,19 @@ public static class World
         Host.Seconds(3);
     }
 
+    /// <summary>A drag from the screen's middle by drag, as Device.Drag moves it, then seconds of flight.</summary>
+    public static void Jump(Vector2 drag, float seconds = 2.5f)
+    {
+        Host.Touches.Add(new Vector2(540, 900));
+        for (int i = 0; i <= 10; i++)
+        {
+            Host.Touches[0] = new Vector2(540, 900) + drag * (i / 10f);
+            Host.Frame();
+        }
+        Host.Touches.Clear();
+        Host.Seconds(seconds);
+    }
+
     public static GameObject Find(string name) => Host.Find(name);
     public static T Get<T>(string name) where T : Component => Host.Find(name).GetComponent<T>();
     public static bool Logged(string text) => Host.Log.Any(l => l.Contains(text));
