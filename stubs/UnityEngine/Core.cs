@@ -565,11 +565,7 @@ namespace UnityEngine
         internal static void EndLoading()
         {
             if (--loading > 0) return;
-            foreach (var go in world.ToArray())
-            {
-                if (!go.pending) continue;
-                go.pending = false;
-            }
+            foreach (var go in world) go.pending = false;
             foreach (var go in world.ToArray())
                 if (!go.destroyed && go.activeInHierarchy && go.transform.parent == null) WakeTree(go);
         }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity player: the frame loop on a simulated clock, scenes that the host registers by name and
 // build index, Resources from host-registered prefabs, PlayerPrefs in a file, input set by the host, Debug, Time.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
