@@ -84,6 +84,14 @@ public abstract class TKAbstractGestureRecognizer
 
     internal abstract void Process(List<Vector2> touches, double now);
 
+    // Lifted fingers end a gesture: back to idle; true when it had been recognized, so its complete event is due.
+    internal bool EndsRecognized()
+    {
+        bool recognized = state == TKGestureState.Recognized;
+        state = TKGestureState.Idle;
+        return recognized;
+    }
+
     internal bool StartsInside(Vector2 point)
     {
         return boundaryFrame == null || boundaryFrame.Value.Contains(point);
@@ -293,9 +301,7 @@ public class TKPinchRecognizer : TKAbstractGestureRecognizer
     {
         if (touches.Count < 2)
         {
-            TKGestureState was = state;
-            state = TKGestureState.Idle;
-            if (was == TKGestureState.Recognized && gestureCompleteEvent != null)
+            if (EndsRecognized() && gestureCompleteEvent != null)
                 gestureCompleteEvent(this);
             return;
         }
@@ -350,9 +356,7 @@ public class TKPanRecognizer : TKAbstractGestureRecognizer
     {
         if (touches.Count == 0 || touches.Count < minimumNumberOfTouches)
         {
-            TKGestureState was = state;
-            state = TKGestureState.Idle;
-            if (was == TKGestureState.Recognized && gestureCompleteEvent != null)
+            if (EndsRecognized() && gestureCompleteEvent != null)
                 gestureCompleteEvent(this);
             return;
         }
@@ -402,9 +406,7 @@ public class TKRotationRecognizer : TKAbstractGestureRecognizer
     {
         if (touches.Count < 2)
         {
-            TKGestureState was = state;
-            state = TKGestureState.Idle;
-            if (was == TKGestureState.Recognized && gestureCompleteEvent != null)
+            if (EndsRecognized() && gestureCompleteEvent != null)
                 gestureCompleteEvent(this);
             return;
         }
