@@ -49,14 +49,7 @@ public class AdsEventsTutorialTests
             Host.Seconds(0.5f);
             Assert.True(Host.Click(play));
         }
-        else
-        {
-            var game = s_GameController.gameControllerSingleton;
-            game.currentLevelID = n;
-            game.allowStartZoom = true;
-            game.ChangeGameState(GameState.PreparingGame);
-            SceneManager.LoadScene(n);
-        }
+        else World.LoadLevel(n);
         Host.Seconds(3);
     }
 

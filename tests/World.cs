@@ -40,12 +40,18 @@ public static class World
             done.SetAsCompleted();
             if (PlayerData.current.ReturnMenuEventByID(id) == null) PlayerData.current.AddMenuEvent(done);
         }
+        LoadLevel(n);
+        Host.Seconds(3);
+    }
+
+    /// <summary>Loads level n as the map's play button does.</summary>
+    public static void LoadLevel(int n)
+    {
         var game = s_GameController.gameControllerSingleton;
         game.currentLevelID = n;
         game.allowStartZoom = true;
         game.ChangeGameState(GameState.PreparingGame);
         SceneManager.LoadScene(n);
-        Host.Seconds(3);
     }
 
     /// <summary>A drag from the screen's middle by drag, as Device.Drag moves it, then seconds of flight.</summary>
