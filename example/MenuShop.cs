@@ -94,7 +94,10 @@ public static partial class Scenes
         var uncommon = Rarity(ItemRarity.Uncommon, 50, 40);
         var rare = Rarity(ItemRarity.Rare, 25, 30);
         var ultraRare = Rarity(ItemRarity.UltraRare, 5, 10);
-        rarities.Add<s_RandomItemRarity>(r => r.itemRarities = new[] { common, uncommon, rare, ultraRare });
+        // The skin gacha draws its rarity with them: the persistent skin menu's gacha (the first one built) takes
+        // this scene's copy each time the menu loads.
+        Host.Find("Gatcha").GetComponent<s_GatchaFunctionality>().randomItemRarity =
+            rarities.Add<s_RandomItemRarity>(r => r.itemRarities = new[] { common, uncommon, rare, ultraRare });
 
         var rates = Build.Obj("GachaRatePanel", panel, null, false).Add<s_GachaRateDetails>(d =>
         {
@@ -212,7 +215,8 @@ public static partial class Scenes
         Build.Button("SkinMenuBack", ui.gameObject, carousel.BackToMenuButton);
         carousel.loadingScreen = Build.Obj("SkinMenuLoadingScreen", ui.gameObject, null, false);
 
-        // The skin gacha: its machine (Q draws, as its key hook says) and its canvas.
+        // The skin gacha: its machine (Q draws, as its key hook says; the shop's rarities are wired in by MenuShop)
+        // and its canvas.
         var gatcha = carousel.gatchaObject = Build.Obj("Gatcha", root, null, false);
         gatcha.transform.localPosition = new Vector3(0, 20, 0);
         var gatchaCamera = Build.Obj("GatchaCamera", gatcha, "MainCamera");

@@ -2,14 +2,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The skin gacha: draws one skin the player does not own yet, adds it to the bought skins, saves
-/// and shows it at the spawn point until HideSkin.
+/// The skin gacha: draws a rarity, then one skin of it the player does not own yet, adds it to the
+/// bought skins, saves and shows it at the spawn point until HideSkin.
 /// </summary>
 public class s_GatchaFunctionality : MonoBehaviour
 {
     public s_SkinSelectionMenu skinSelectionMenu;
     public Transform skinSpawnPoint;
     public List<string> gatchaSkins = new List<string>();
+    public s_RandomItemRarity randomItemRarity;
     private GameObject shownSkin;
     private static string skinResourcePath = "PlayerSkins/";
 
@@ -29,8 +30,9 @@ public class s_GatchaFunctionality : MonoBehaviour
     }
 
     /// <summary>
-    /// With every skin owned nothing is drawn. The skin menu jumps to newSkinName when the player
-    /// comes back from the gacha.
+    /// With every skin owned nothing is drawn. The rarity follows the scrap find chances; with no
+    /// unowned skin of it left, any unowned skin is drawn. The skin menu jumps to newSkinName when
+    /// the player comes back from the gacha.
     /// </summary>
     public void UnlockSkin()
     {
@@ -39,9 +41,22 @@ public class s_GatchaFunctionality : MonoBehaviour
             return;
         }
 
-        int index = UnityEngine.Random.Range(0, gatchaSkins.Count);
-        string skinName = gatchaSkins[index];
-        gatchaSkins.RemoveAt(index);
+        ItemRarity rarity = randomItemRarity.RandomRarity(false);
+        List<string> drawable = new List<string>();
+        foreach (s_SkinDescription skin in skinSelectionMenu.GetComponentsInChildren<s_SkinDescription>(true))
+        {
+            if (skin.skinRarity == rarity && gatchaSkins.Contains(skin.name))
+            {
+                drawable.Add(skin.name);
+            }
+        }
+        if (drawable.Count == 0)
+        {
+            drawable = gatchaSkins;
+        }
+
+        string skinName = drawable[UnityEngine.Random.Range(0, drawable.Count)];
+        gatchaSkins.Remove(skinName);
 
         PlayerData.current.boughtSkinNames.Add(skinName);
         SaveLoadData.Save();

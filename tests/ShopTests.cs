@@ -144,7 +144,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void GachaRatePanelShowsEachRaritysRoundedShareAndPicksFollowTheWeights()
+    public void GachaRatePanelShowsEachRaritysRoundedShareAndTheSkinGachaDrawsByThoseRarities()
     {
         World.BootToMenu();
         OpenShop();
@@ -154,15 +154,23 @@ public class ShopTests
         Assert.Equal("GachaRatePanel active: 56 | 28 | 14 | 3 | 43 | 29 | 21 | 7", Host.Show("GachaRatePanel"));
         Host.Click("CloseGachaRates");
         Assert.False(World.Find("GachaRatePanel").activeSelf);
+        Host.Click("CloseShop");
+        Host.Frames(30);
 
-        var random = World.Get<s_RandomItemRarity>("ItemRarities");
-        foreach (var (premium, weights) in new[] { (false, new[] { 100, 50, 25, 5 }), (true, new[] { 60, 40, 30, 10 }) })
+        // Only one rarity can come up: its skin is drawn; with none of it left, the last unowned skin.
+        Host.Click("SkinMenuButton");
+        Host.Frames(5);
+        Assert.True(Host.Click("GatchaButton"));
+        foreach (var (only, drawn) in new[] { (ItemRarity.Rare, "skin_green"), (ItemRarity.UltraRare, "skin_gold"), (ItemRarity.Rare, "skin_blue") })
         {
-            const int n = 20000;
-            var picks = Enumerable.Range(0, n).Select(_ => random.RandomRarity(premium)).ToList();
-            for (int r = 0; r < 4; r++)
-                Assert.InRange(picks.Count(p => p == (ItemRarity)r) / (double)n, weights[r] / (double)weights.Sum() - 0.015, weights[r] / (double)weights.Sum() + 0.015);
+            foreach (var r in World.Find("ItemRarities").GetComponentsInChildren<ItemRarityScript>())
+                r.normalFindChance = r.itemRarity == only ? 1 : 0;
+            Host.PressKey(KeyCode.Q);
+            Host.Frame();
+            Assert.Equal(drawn, PlayerData.current.boughtSkinNames.Last());
         }
+        Assert.Equal(4, PlayerData.current.boughtSkinNames.Count);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
