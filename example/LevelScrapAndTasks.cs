@@ -79,12 +79,14 @@ public static partial class Scenes
         Build.Obj("DoubleScrap").Add<s_PremiumPowerUp_DoubleScrap>(d => d.multiplierBonus = 1f);
 
         // The level's scrap resets some minutes after it was collected: the passed panel counts down, as its
-        // pop-up animation asks the timer once the panel is shown.
+        // pop-up animation asks the timer once the panel is shown and refreshes the timer's button, the scrap reset
+        // ad.
         var reset = Build.Obj("ScrapReset", passed).Add<s_LevelResetTimer>();
         reset.levelResetText = Build.Tmp("ResetText", reset.gameObject);
         reset.cooldownTimer = Build.Tmp("ResetCountdown", reset.gameObject);
-        reset.resetScrapButton = Build.Button("ResetScrapButton", reset.gameObject, reset.ScrapReset, false);
-        passed.Add<MenuClip>(c => { c.length = 0.5f; c.events.AddListener(reset.SetCounter); });
+        var resetAd = AdButton(Build.Button("ResetScrapButton", reset.gameObject, null, false), AdType.ScrapResetAd, false);
+        reset.resetScrapButton = resetAd.adButton;
+        passed.Add<MenuClip>(c => { c.length = 0.5f; c.events.AddListener(reset.SetCounter); c.events.AddListener(resetAd.CheckButtonStatus); });
 
         LevelTasks(n);
     }

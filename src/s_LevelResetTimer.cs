@@ -26,6 +26,16 @@ public class s_LevelResetTimer : MonoBehaviour
         levelResetText.text = string.Empty;
     }
 
+    void OnEnable()
+    {
+        s_AdManager.OnScrapResetAdFinished += ScrapReset;
+    }
+
+    void OnDisable()
+    {
+        s_AdManager.OnScrapResetAdFinished -= ScrapReset;
+    }
+
     void Update()
     {
         currentTime = DateTime.Now;
@@ -79,10 +89,18 @@ public class s_LevelResetTimer : MonoBehaviour
         }
     }
 
-    public void ScrapReset()
+    /// <summary>
+    /// The scrap reset ad's reward: the level's scrap is back on its next play.
+    /// </summary>
+    public void ScrapReset(AdType adType)
     {
         // A MinValue end fails Update's check from the next frame, hiding the countdown.
         endTime = DateTime.MinValue;
+        if (lvl != null)
+        {
+            lvl.SetCollectionTime(DateTime.MinValue);
+            SaveLoadData.Save();
+        }
         levelResetText.text = "Scrap has been reset";
         resetScrapButton.gameObject.SetActive(false);
     }

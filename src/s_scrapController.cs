@@ -1,10 +1,12 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// One piece of scrap on a trigger collider, collected once by the player. The pickup is worth
 /// scrapValue times the current scrap multiplier (plus the double-scrap bonus while that is
-/// active); the part above scrapValue is reported as the multiplied extra.
+/// active); the part above scrapValue is reported as the multiplied extra. While the level's reset
+/// countdown runs, the piece starts collected.
 /// </summary>
 public class s_scrapController : MonoBehaviour
 {
@@ -26,6 +28,12 @@ public class s_scrapController : MonoBehaviour
 
     void Start()
     {
+        if (CollectedUntilReset())
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
         var multipliers = FindObjectsOfType(typeof(s_ScrapMultiplier));
         if (multipliers.Length > 0)
         {
@@ -36,6 +44,22 @@ public class s_scrapController : MonoBehaviour
         {
             OnScrapActive(this);
         }
+    }
+
+    /// <summary>
+    /// True while the level's scrap, collected at its Level entry's collection time, waits for the
+    /// scene's scrapResetTime minutes to pass; zero or less means no countdown.
+    /// </summary>
+    bool CollectedUntilReset()
+    {
+        Level lvl = PlayerData.current.ReturnLevelByID(SceneManager.GetActiveScene().buildIndex);
+        GameObject sceneInfo = GameObject.FindGameObjectWithTag("SceneInfo");
+        if (lvl == null || sceneInfo == null)
+        {
+            return false;
+        }
+        float scrapResetTime = sceneInfo.GetComponent<s_SceneController>().scrapResetTime;
+        return scrapResetTime > 0 && DateTime.Now < lvl.CheckCollectionTime().AddMinutes(scrapResetTime);
     }
 
     void OnTriggerEnter2D(Collider2D other)

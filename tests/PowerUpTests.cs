@@ -230,9 +230,9 @@ public class PowerUpTests
     [Fact]
     public void DoubleScrapAndTheMagnetRunUntilTheirSavedEndTimesAcrossARestartAndAFailKeepsTheScrap()
     {
-        string save = World.Boot();
         foreach (bool doubled in new[] { true, false })
         {
+            string save = World.Boot();                     // a new player: the level's scrap has not been collected
             var end = System.DateTime.UtcNow.AddMinutes(10);
             var past = System.DateTime.UtcNow.AddMinutes(-1);
             PlayerData.current.ChangePremiumDoubleScrapEndTime(doubled ? end : past);

@@ -39,7 +39,7 @@ public class ScrapTasksAchievementTests
     }
 
     [Fact]
-    public void ScrapIsCollectedOnceWithAMultiplierAndThePassBanksItAndShowsItsResetCountdown()
+    public void ScrapIsCollectedOnceWithAMultiplierAndThePassBanksItUntilTheResetCountdownOrTheResetAd()
     {
         Play(1);
         var counter = World.Get<s_ScrapCounter>("GameUI");
@@ -61,6 +61,16 @@ public class ScrapTasksAchievementTests
         Assert.Equal("Level resets in:", Text("ResetText"));
         Assert.Equal("29:59", Text("ResetCountdown"));
         Assert.True(World.Find("ResetScrapButton").activeSelf);
+
+        // During the countdown the level's scrap stays collected; the reset ad brings it back for the next play.
+        Retry();
+        Assert.Empty(Object.FindObjectsOfType(typeof(s_scrapController)));
+        PassInThreeJumps();
+        Assert.StartsWith("29:", Text("ResetCountdown"));
+        Assert.True(Host.Click("ResetScrapButton"));
+        Assert.Equal("Scrap has been reset", Text("ResetText"));
+        Retry();
+        Assert.Equal(9, Object.FindObjectsOfType(typeof(s_scrapController)).Length);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -91,12 +101,13 @@ public class ScrapTasksAchievementTests
         Assert.Equal(World.Get<s_ScrapCounter>("GameUI").currentCollected + 100, Scrap);
         Assert.False(level.GetAllTaskCompletedStatus());
 
-        for (int run = 0; run < 2; run++)               // three jumps: the first task too, then nothing new
+        // Three jumps: the first task too, then nothing new (the level's scrap stays collected during its countdown).
+        for (int run = 0; run < 2; run++)
         {
             int before = Scrap;
             Retry();
             PassInThreeJumps();
-            Assert.Equal(before + 161 + (run == 0 ? 50 + 100 : 0), Scrap);
+            Assert.Equal(before + (run == 0 ? 50 + 100 : 0), Scrap);
         }
         Assert.Equal(3, Data.GetTotalTaskPoints());
         Assert.True(level.GetAllTaskCompletedStatus());
