@@ -227,17 +227,8 @@ public static partial class Scenes
 
     /// <summary>A planet like LevelPlanet's whose core has the planet script T (what a touch does) in place of the
     /// basic one. Returns the core.</summary>
-    static GameObject EffectPlanet<T>(string name, float x, float y) where T : Component
-    {
-        var planet = Build.Obj(name).At(x, y);
-        var core = Build.Obj(name + "Core", planet, "Ground");
-        core.Add<SpriteRenderer>();
-        core.Add<CircleCollider2D>(c => c.radius = 1f);
-        core.Add<s_PlanetCoreCollide>();
-        core.Add<T>();
-        LevelGravity(planet, 3f, true);
-        return core;
-    }
+    static GameObject EffectPlanet<T>(string name, float x, float y) where T : Component =>
+        LevelPlanet<T>(name, x, y, 1f, 3f, true);
 
     /// <summary>A vortex: the trigger that sends the player away, inside a gravity field that pulls it in.</summary>
     static s_TeleportVortex Vortex(string name, float x, float y)

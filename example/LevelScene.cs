@@ -46,14 +46,20 @@ public static partial class Scenes
     }
 
     /// <summary>A planet: a solid core tagged "Ground" and a gravity field around it. Returns the core.</summary>
-    static GameObject LevelPlanet(string name, float x, float y, float radius, float field, bool restoresOxygen)
+    static GameObject LevelPlanet(string name, float x, float y, float radius, float field, bool restoresOxygen) =>
+        LevelPlanet<s_Planet_Basic>(name, x, y, radius, field, restoresOxygen);
+
+    /// <summary>A planet whose core has the planet script T (what a touch does). The core carries a kinematic body,
+    /// which the orbit tool's joint connects to (the planets stay on the default layer, which the tool hooks).</summary>
+    static GameObject LevelPlanet<T>(string name, float x, float y, float radius, float field, bool restoresOxygen) where T : Component
     {
         var planet = Build.Obj(name).At(x, y);
         var core = Build.Obj(name + "Core", planet, "Ground");
         core.Add<SpriteRenderer>();
         core.Add<CircleCollider2D>(c => c.radius = radius);
+        core.Add<Rigidbody2D>(b => b.isKinematic = true);
         core.Add<s_PlanetCoreCollide>();
-        core.Add<s_Planet_Basic>();
+        core.Add<T>();
         LevelGravity(planet, field, restoresOxygen);
         return core;
     }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -13,9 +14,8 @@ public static partial class Scenes
     /// <summary>Map layer of the level planets (what s_LevelSelection's planetLayerMask hits).</summary>
     public const int PlanetLayer = 8;
 
-    /// <summary>The planets' places on the map. The camera stays at the origin (its pan limits are the map),
-    /// so planet N is on screen at x 386/694 px and y 576, 1056, 1536 px. The hazard levels' planets follow at the
-    /// screen's sides (x 156/924 px).</summary>
+    /// <summary>The planets' places on the map, whose area is the map camera's pan limits. Levels 1 to 3 zigzag
+    /// up the middle; the hazard levels' planets follow at the sides.</summary>
     static readonly Vector2[] planetPlaces = { new Vector2(-0.8f, -2f), new Vector2(0.8f, 0.5f), new Vector2(-0.8f, 3f),
         new Vector2(2f, 2.5f), new Vector2(-2f, 0.6f), new Vector2(2f, -1.4f), new Vector2(-2f, -3.4f) };
 
@@ -28,8 +28,10 @@ public static partial class Scenes
         camera.transform.position = new Vector3(0, 0, -10);
         var pan = camera.gameObject.Add<s_PanCamera>(p =>
         {
-            p.menuPanLimitMinX = p.menuPanLimitMaxX = 0;
-            p.menuPanLimitMinY = p.menuPanLimitMaxY = 0;
+            p.menuPanLimitMinX = planetPlaces.Min(v => v.x);
+            p.menuPanLimitMaxX = planetPlaces.Max(v => v.x);
+            p.menuPanLimitMinY = planetPlaces.Min(v => v.y);
+            p.menuPanLimitMaxY = planetPlaces.Max(v => v.y);
         });
 
         var player = Scenes.player = Build.Obj("MenuPlayer", null, "Player");

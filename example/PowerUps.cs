@@ -23,10 +23,6 @@ public static partial class Scenes
         PupPlayer(parts, n);
         PupMenu("PowerUp", Build.Obj("PowerUpGUI", gameUI), false);
 
-        // The orbit tool's joint connects to a body: the oxygen planet of levels 1..3 carries a kinematic one (the
-        // planets stay on the default layer, which the tool hooks).
-        if (n <= LevelCount) Host.Find("OxygenPlanetCore").Add<Rigidbody2D>(b => b.isKinematic = true);
-
         // The premium scrap magnet on the player (the level's double scrap is with its scrap): its trigger pulls scrap
         // in. It has its own kinematic body, so that its trigger reports to itself and not to the player, and it is
         // on the "Ignore Raycast" layer (2), so that taps and rays look through it.

@@ -31,6 +31,18 @@ public class MenuMapTests
     static bool On(int n) => Vector2.Distance(MenuPlayer, Planet(n).transform.position + Vector3.up * 1.15f) < 0.01f;
 
     [Fact]
+    public void APanMovesTheMapAndStopsAtThePlanetsArea()
+    {
+        World.BootToMenu();
+        var camera = Camera.main.transform;
+        float x = camera.position.x;
+        Device.Pan(200, 0);                             // the map follows the fingers
+        Assert.True(camera.position.x < x - 0.1f);
+        for (int i = 0; i < 5; i++) Device.Pan(400, 400);
+        Assert.Equal(new Vector2(-2f, -3.4f), (Vector2)camera.position);
+    }
+
+    [Fact]
     public void TappingAPlanetMovesThePlayerAndOpensItsPanelUnlessLockedOrUnderUI()
     {
         Player(d =>
