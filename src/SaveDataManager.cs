@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,7 +19,7 @@ public class SaveDataManager : MonoBehaviour
     string levelData;
 
     private TimeSpan mPlayingTime;
-    private DateTime mLoadedTime;
+    private DateTime mLoadedTime = DateTime.Now;
 
     private bool mDirty = false;
     static string loadingString;
@@ -32,7 +33,7 @@ public class SaveDataManager : MonoBehaviour
         string serialized = loadingString;
         if (serialized == null || serialized.Trim().Length == 0)
         {
-            return new SaveDataManager();
+            return new GameObject("SaveDataManager").AddComponent<SaveDataManager>();
         }
         return FromString(serialized);
     }
@@ -73,7 +74,7 @@ public class SaveDataManager : MonoBehaviour
 
     public override string ToString()
     {
-        var result = "GPv3:" + PlayerDataString + ":" + PlayerSkinsString + ":" + PlayerLevelProgressString + ":" + TotalPlayingTime.TotalHours;
+        var result = "GPv3:" + PlayerDataString + ":" + PlayerSkinsString + ":" + PlayerLevelProgressString + ":" + TotalPlayingTime.TotalHours.ToString(CultureInfo.InvariantCulture);
 
         return result;
     }
@@ -85,7 +86,7 @@ public class SaveDataManager : MonoBehaviour
 
     public static SaveDataManager FromString(string s)
     {
-        SaveDataManager gp = new SaveDataManager();
+        SaveDataManager gp = new GameObject("SaveDataManager").AddComponent<SaveDataManager>();
         string[] parts = s.Split(':');
         if (!parts[0].StartsWith("GPv"))
         {
@@ -98,7 +99,7 @@ public class SaveDataManager : MonoBehaviour
         gp.levelData = parts[3];
         if (parts[0].Equals("GPv3"))
         {
-            var hours = double.Parse(parts[parts.Length - 1]);
+            var hours = double.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
             gp.mPlayingTime = TimeSpan.FromHours(hours > 0 ? hours : 0);
         } 
         else

@@ -29,7 +29,7 @@ public static class SaveLoadData {
     public static void Load() {
         if (File.Exists(Application.persistentDataPath + dataName)) {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + dataName, FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + dataName, FileMode.Open);
             data = (PlayerData)formatter.Deserialize(stream);
 
             stream.Close();
@@ -56,7 +56,7 @@ public static class SaveLoadData {
         if (File.Exists(Application.persistentDataPath + skinDataName)) {
             Debug.Log("Loading skin data");
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + skinDataName, FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + skinDataName, FileMode.Open);
             skinData = (SkinData)formatter.Deserialize(stream);
 
             stream.Close();

@@ -152,6 +152,10 @@ public class s_AchiMenuObject : MonoBehaviour
     /// </summary>
     public void ClaimAchiReward()
     {
+        if (thisAchivement.IsRewardClaimed)
+        {
+            return;
+        }
         s_AnalyticsManager.analyticsManager.AchievementAnalytics(AchiAnalyticEvent.AchiClaimed, null);
         achiIcon.sprite = unlockedImage;
         achiAnimator.enabled = true;

@@ -38,11 +38,11 @@ public class s_AchievementMenu : MonoBehaviour
     {
         if (achiPanel.activeInHierarchy)
         {
-            s_AnalyticsManager.analyticsManager.AchievementAnalytics(AchiAnalyticEvent.AchiMenuOpened, null);
             achievmentPanel.Close();
         }
         else
         {
+            s_AnalyticsManager.analyticsManager.AchievementAnalytics(AchiAnalyticEvent.AchiMenuOpened, null);
             achiPanel.SetActive(true);
             achievmentPanel.Open();
             UpdateAchiProgress();

@@ -171,7 +171,7 @@ public class s_BaseTask : MonoBehaviour
                     }
                     else
                     {
-                        finalString = "Use powerups " + checkpointAmount + " once";
+                        finalString = "Use powerups only once";
                     }
                 }
 
@@ -643,6 +643,6 @@ public class s_BaseTask : MonoBehaviour
         s_AnalyticsManager.analyticsManager.ScrapSourceEvents(ScrapSource.ScrapSourceTask, scrapAmount);
 
         //Invoke the Listeners subscribed to this event
-        OnTaskRewardGiven.Invoke(scrapAmount);
+        OnTaskRewardGiven?.Invoke(scrapAmount);
     }
 }

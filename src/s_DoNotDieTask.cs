@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class s_DoNotDieTask : MonoBehaviour {
-    private static bool hasDied = false;
+    private bool hasDied = false;
 
     s_GameUIController gameUIScript;
 

@@ -79,6 +79,8 @@ public class s_LevelTaskManager : MonoBehaviour
 		{
 			foreach (var item in levelTasks)
 			{
+				if (item == null)
+					continue;
 				item.CheckCompletion(item.currentAmount, item.checkpointAmount);
 				item.StopFollowingTask();
 			}
@@ -121,8 +123,9 @@ public class s_LevelTaskManager : MonoBehaviour
 
 	public void CheckAllTaskCompletition()
 	{
-		// Requires at least three non-null entries in levelTasks.
-		if (levelTasks[0].isCompleted && levelTasks[1].isCompleted && levelTasks[2].isCompleted)
+		// Requires at least three entries in levelTasks; a null entry counts as not completed.
+		if (levelTasks[0] != null && levelTasks[0].isCompleted && levelTasks[1] != null && levelTasks[1].isCompleted
+			&& levelTasks[2] != null && levelTasks[2].isCompleted)
 		{
 			//all tasks completed, reward player
 			if (currentLevel != null)
@@ -141,7 +144,7 @@ public class s_LevelTaskManager : MonoBehaviour
 	private IEnumerator RewardPlayer()
 	{
 		foreach(s_BaseTask item in levelTasks){
-			if(item.justCompleted){
+			if(item != null && item.justCompleted){
 				item.GiveTaskReward();
 			}
 		}
@@ -150,7 +153,7 @@ public class s_LevelTaskManager : MonoBehaviour
 
 		foreach (s_BaseTask item in levelTasks)
 		{
-			if (item.justCompleted)
+			if (item != null && item.justCompleted)
 			{
 				gameUIScript.ActivateTaskCompletionEffect(item.taskID);
 				// Two of three just completed: 0.5 + 2×2 + 3×0.2 = 5.1 seconds.

@@ -128,6 +128,39 @@ public class ScrapTasksAchievementTests
     }
 
     [Fact]
+    public void AnEmptyTaskSlotLeavesTheOtherTasksToBeCompletedAndPaid()
+    {
+        Play(1);
+        Tasks[1] = null;
+        PassInThreeJumps();
+        Level level = Data.ReturnLevelByID(1);
+        Assert.Equal(new[] { true, false, true }, Enumerable.Range(0, 3).Select(level.IsTaskCompleted));
+        Assert.Equal(World.Get<s_ScrapCounter>("GameUI").currentCollected + 2 * 50, Scrap);
+        Assert.False(level.GetAllTaskCompletedStatus());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ATaskRewardIsPaidWithNoCounterListening()
+    {
+        World.BootToMenu();
+        new GameObject("Task").AddComponent<s_BaseTask>().GiveTaskReward();
+        Assert.Equal(50, Scrap);
+    }
+
+    [Fact]
+    public void AfterAFailARetryPassedWithoutDyingMeetsTheNoDeathGoal()
+    {
+        Play(1);
+        Jump(ToBarren);
+        Jump(BarrenOut, 6);
+        Retry();
+        PassInThreeJumps();
+        Assert.Equal(Color.green, World.Get<TMPro.TextMeshProUGUI>("NoDeathLabel").color);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void PlayAdvancesTheAchievementsAndAGoalUnlocksOnceWithItsPopup()
     {
         Play(1);

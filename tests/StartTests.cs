@@ -68,6 +68,8 @@ public class StartTests
     public void SaveDataManagerStringRoundTripsThePlayersData()
     {
         World.Boot();
+        // A new player's progress, with nothing saved before, has no playing time yet.
+        Assert.True(SaveDataManager.FromString(SaveDataManager.LoadFromDisk().ToString()).TotalPlayingTime.TotalHours < 1);
         var data = PlayerData.current;
         data.AddScrapPoints(321);
         data.AddPremiumCurrency(7);
