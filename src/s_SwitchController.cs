@@ -106,6 +106,10 @@ public class s_SwitchController : MonoBehaviour
         if (isActive != savedState)
         {
             isActive = savedState;
+            // A running deactivation countdown would flip the restored state back, so it is
+            // dropped; OnAfterLoad starts the trigger delay again.
+            StopAllCoroutines();
+            currentTime = 0;
 
             // Colors are restored to match the saved state, since events are not re-run here.
             if (canBeActivatedMultipleTimes == false)

@@ -193,10 +193,10 @@ public class s_TurretController : MonoBehaviour {
 	{
 		if(col.tag == "Player")
 		{
-			// Clears both target and area script so the player can be picked up again.
+			objectInArea = null;
+			// Clears the target and area script too so the player can be picked up again.
 			if(currentTarget != null)
 			{
-				objectInArea = null;
 				currentTarget = null;
 				targetAreaScript.TargetEscaped();
 			}

@@ -240,4 +240,31 @@ public class HazardTests
         Assert.True(Vector2.Distance(World.Find("Ball").transform.position, World.Find("BallSpawnArea").transform.position) < 1.5f);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void ACheckpointLoadedDuringADeactivatingSwitchsCountdownLeavesTheDoorAndSwitchAsSaved()
+    {
+        Play(1);
+        var sw = Get<s_SwitchController>("Switch");
+        sw.deactivates = true;
+        Jump(Up, 1.5f);                                 // through the switch: the door opens and its countdown runs
+        Assert.True(Open && sw.currentTime > 0);
+        Player.GetComponent<s_CheckpointManager>().LoadCheckpoint();
+        Host.Seconds(3);                                // past the countdown's end
+        Assert.False(Open || sw.isActive);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheTurretDoesNotShootAPlayerThatPassedThroughItsRangeWithoutATargetAndLeftIt()
+    {
+        Play(2);
+        var turret = Get<s_TurretController>("Turret");
+        Jump(new Vector2(-200, 0), 2.5f);               // low to the right, under the target area, out of the range
+        Assert.True(Vector2.Distance(Player.transform.position, turret.transform.position) > 10);
+        turret.SetTarget(Player.transform);             // as a target area does
+        Host.Seconds(2);
+        Assert.DoesNotContain(turret.bulletScripts, r => r.hasBeenShot);
+        Assert.Empty(Host.Exceptions);
+    }
 }
