@@ -27,7 +27,7 @@ public class PointerListener : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 	void Start()
 	{
 		// Try to find main camera.
-		if (Camera.main.gameObject != null)
+		if (Camera.main != null)
 		{
 			mainCamera = Camera.main.gameObject;
 			zoomScript = mainCamera.GetComponent<s_PinchZoom>();

@@ -203,9 +203,9 @@ public class s_LevelCanvasScript : MonoBehaviour
         // A stored time of zero means no best yet.
         if (bestTime != 0)
         {
-            // Minutes:seconds:milliseconds. For example, 75.25 gives "1:15:250". The last field is
-            // padded to at least two digits, not three.
-            bestTimeText.text = string.Format("{0}:{1:00}:{2:00}", ((int)bestTime / 60), ((int)bestTime % 60), ((int)(bestTime * 1000) % 1000));
+            // Minutes:seconds:milliseconds. For example, 75.25 gives "1:15:250" and 75.05 gives
+            // "1:15:050".
+            bestTimeText.text = string.Format("{0}:{1:00}:{2:000}", ((int)bestTime / 60), ((int)bestTime % 60), ((int)(bestTime * 1000) % 1000));
         }
         else
         {

@@ -49,9 +49,8 @@ public class s_LevelResetTimer : MonoBehaviour
             resetScrapButton.gameObject.SetActive(true);
 
             TimeSpan t = endTime - currentTime;
-            // Only the minutes and seconds parts are shown, so a remaining 1:05:00 displays as
-            // "05:00".
-            minutes = t.Minutes;
+            // The hours are counted in the minutes, so a remaining 1:05:00 displays as "65:00".
+            minutes = (int)t.TotalMinutes;
             seconds = t.Seconds;
 
             string text = string.Format("{0:00}:{1:00}", minutes, seconds);
@@ -61,6 +60,11 @@ public class s_LevelResetTimer : MonoBehaviour
         }
         else
         {
+            // A countdown that ran out clears its label; the reset ad's MinValue keeps its message.
+            if (endTime != DateTime.MinValue)
+            {
+                levelResetText.text = string.Empty;
+            }
             cooldownTimer.text = string.Empty;
             resetScrapButton.gameObject.SetActive(false);
         }

@@ -95,7 +95,7 @@ public class s_PowerUpMenu : MonoBehaviour {
     }
 
     public void DisableButton() {
-        // Unlike EnableButton, this only clears the flag and does not hide the toggle.
+        powerUpToggle.gameObject.SetActive(false);
         PlayerData.current.powerUpButtonEnabled = false;
     }
 
@@ -191,7 +191,7 @@ public class s_PowerUpMenu : MonoBehaviour {
     }
 
     public void GameStateChanged(GameState newState) {
-        // Every other state enables the flag and shows the toggle again.
+        // These states hide the toggle and clear the flag; every other state shows it again.
         if(newState == GameState.FailedLevel || newState == GameState.PassedLevel || newState == GameState.PausedLevel) {
             DisableButton();
         }

@@ -29,6 +29,7 @@ public class s_RocketExplosion : MonoBehaviour
     public void SetExplosion()
     {
         currentDuration = explosionDuration;
+        currentRadius = 0;
         gameObject.transform.gameObject.SetActive(true);
         StartCoroutine(Explode());
 

@@ -181,7 +181,7 @@ public class s_ScrapMultiplier : MonoBehaviour
         {
             insertedText = "Awesome!";
         }
-        else if (roundedMultiplier <= 1.9)
+        else if (roundedMultiplier < 2)
         {
             insertedText = "Fantastic!";
         }
