@@ -140,9 +140,9 @@ public class s_LevelTimer : MonoBehaviour
 
         }
 
-        // Reached both when time runs out and when another state change stops play; either way the
-        // configured state is requested.
-        if (!playing)
+        // Reached both when time runs out and when another state change stops play; only a run-out
+        // requests the configured state.
+        if (timeToPlay <= 0)
         {
             if (waitBeforeEndingLevel)
             {

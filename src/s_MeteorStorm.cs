@@ -135,8 +135,8 @@ public class s_MeteorStorm : MonoBehaviour
                     {
                         bodies[i].AddTorque(Random.Range(minTorgue, maxTorgue));
                     }
-                    i += 1;
                 }
+                i += 1;
                 // A null slot skips the launch but still waits, so wave timing stays the same.
                 yield return new WaitForSeconds(timeBetweenShots);
 

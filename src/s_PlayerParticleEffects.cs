@@ -92,11 +92,11 @@ public class s_PlayerParticleEffects : MonoBehaviour
     //Emit particles for a certain amount of time, and stop them at a certain point
     IEnumerator EmitParticleForTime(ParticleSystem ps, float time, Vector3 pos)
     {
-        Vector3 oldPos = pos;
+        Vector3 oldPos = ps.transform.localPosition;
         ps.transform.position = pos;
         ps.Play();
         yield return new WaitForSeconds(time);
         ps.Stop();
-        ps.transform.position = oldPos;
+        ps.transform.localPosition = oldPos;
     }
 }

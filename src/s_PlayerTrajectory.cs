@@ -149,7 +149,9 @@ public class s_PlayerTrajectory : MonoBehaviour {
             } else {
 
                 // After a hit, one end dot is shown at the stop point and every later dot is
-                // hidden.
+                // hidden; the rest of the line is held at the stop point.
+                lineRenderer.SetPosition(i, position);
+
                 if (endBallNumber == 0) {
 
                     endBallNumber++;

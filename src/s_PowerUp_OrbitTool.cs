@@ -82,7 +82,7 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 				boostCount = 0;
 				if(hitCount < 1){
 					playerPhysicsScript.ChangePlayerVelocity(-playerRigidbody.velocity);
-					playerRigidbody.velocity = playerRigidbody.transform.InverseTransformPoint((playerRigidbody.velocity.normalized * currentOrbitSpeed)); //speed stays the same
+					playerRigidbody.velocity = playerRigidbody.velocity.normalized * currentOrbitSpeed; //speed stays the same
 					StartCoroutine(ResetHitCount());
 				}
 				hitCount += 1;
@@ -95,7 +95,7 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 				boostCount = 0;
 				if(hitCount < 1){
 					playerPhysicsScript.ChangePlayerVelocity(-playerRigidbody.velocity);
-					playerRigidbody.velocity = playerRigidbody.transform.InverseTransformPoint((playerRigidbody.velocity.normalized * currentOrbitSpeed)); //speed stays the same
+					playerRigidbody.velocity = playerRigidbody.velocity.normalized * currentOrbitSpeed; //speed stays the same
 					StartCoroutine(ResetHitCount());
 				}
 				hitCount += 1;

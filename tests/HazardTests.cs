@@ -240,4 +240,17 @@ public class HazardTests
         Assert.True(Vector2.Distance(World.Find("Ball").transform.position, World.Find("BallSpawnArea").transform.position) < 1.5f);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void TheStormKeepsLaunchingAfterOneOfItsMeteorsIsDestroyed()
+    {
+        Play(4);
+        Object.Destroy(Host.FindAll("StormMeteor(Clone)")[0]);
+        Host.Seconds(5);                                // past the destroyed meteor's turn
+        var meteors = Host.FindAll("StormMeteor(Clone)");
+        var broken = meteors.Select(m => m.transform.position).ToList();
+        Host.Seconds(4);                                // each of the others is launched again
+        Assert.Empty(meteors.Select(m => m.transform.position).Intersect(broken));
+        Assert.Empty(Host.Exceptions);
+    }
 }

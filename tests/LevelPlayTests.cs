@@ -63,6 +63,22 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void ADragThatMeetsABlockEndsTheLineAtTheStopPoint()
+    {
+        Play(1);
+        var line = new Vector3[50];
+        Hold(ToBarren);
+        Player.GetComponentInChildren<LineRenderer>().GetPositions(line);
+        var block = new GameObject("Block") { tag = "TrajectoryBlock", layer = Scenes.GravityLayer };
+        block.transform.position = line[10];
+        block.AddComponent<CircleCollider2D>().radius = 0.1f;
+        Host.Touches[0] += new Vector2(1, 0);           // drawn again: the path stops at the block
+        Host.Frame();
+        Player.GetComponentInChildren<LineRenderer>().GetPositions(line);
+        Assert.True(Vector3.Distance(block.transform.position, line[49]) < 0.7f);
+    }
+
+    [Fact]
     public void ReachingTheBlackHolePassesKeepingTheBestsAndTheMapOpensTheNextPlanet()
     {
         Play(1);
@@ -103,6 +119,18 @@ public class LevelPlayTests
         Assert.Equal("OxygenPlanetCore", On);
         Assert.True(World.Get<s_LevelTimer>("GameUI").GetTime() > resumed + 2);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ACountdownLevelThatFailsForAnotherReasonStaysFailed()
+    {
+        Play(1);
+        var countdown = World.Find("GameUI").AddComponent<s_LevelTimer>();
+        countdown.timeText = World.Get<TMPro.TextMeshProUGUI>("TimeText");
+        Jump(StartOut, 6);
+        Host.Seconds(1);
+        Assert.Equal(GameState.FailedLevel, Game.CurrentGameState());
+        Assert.False(World.Find("LevelPassedPanel").activeSelf);
     }
 
     [Fact]

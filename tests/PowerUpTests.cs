@@ -107,6 +107,7 @@ public class PowerUpTests
         TapAt(new Vector2(0, -3));                            // within its 1.5 s cooldown: nothing
         Assert.Equal(1, PlayerData.current.jetpackAmount);
         Host.Seconds(1.5f);
+        Assert.Equal(Vector3.zero, World.Find("JetpackBurst").transform.localPosition);   // back on the player
         TapAt(new Vector2(0, -3));
         Assert.True(Pushed(new Vector2(0, -1)));
         Assert.Equal(0, PlayerData.current.jetpackAmount);
@@ -146,6 +147,30 @@ public class PowerUpTests
         Assert.True(Orbit.hooked);
         Assert.Equal(0, PlayerData.current.ghookAmount);
         Assert.Equal(2, Achi("pup_use_10").CurrentProgress);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WhileHookedAHitOnAnotherObjectThanTheLastTurnsThePlayerBackAtItsOrbitSpeed()
+    {
+        PlayEquipped("OrbitToolToggle");
+        foreach (string name in new[] { "RockA", "RockB" })
+        {
+            Device.Drag(540, 900, 600, 770);
+            Host.Seconds(0.5f);
+            Tap(OnScreen("OxygenPlanetCore"));
+            Assert.True(Orbit.hooked);
+            var rock = new GameObject(name);                // an object where the hooked player flies
+            rock.transform.position = Player.transform.position;
+            rock.AddComponent<CircleCollider2D>().radius = 0.2f;
+            Vector2 before = Body.velocity;
+            Host.Frame();
+            Assert.True(Vector2.Dot(before.normalized, Body.velocity.normalized) < -0.99f);
+            Assert.True(Mathf.Abs(Body.velocity.magnitude - before.magnitude) < 0.3f);
+            rock.transform.position += new Vector3(100, 0, 0);
+            Host.Seconds(2);                                // back on the start planet, past the cooldown
+        }
+        Assert.Equal(0, PlayerData.current.ghookAmount);
         Assert.Empty(Host.Exceptions);
     }
 
