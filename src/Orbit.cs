@@ -18,7 +18,6 @@ public class Orbit : MonoBehaviour
         center = cube.transform;
         // Snaps onto the orbit radius at start, keeping the current direction from the center.
         transform.position = (transform.position - center.position).normalized * radius + center.position;
-        radius = 2f;
     }
 
     void Update()

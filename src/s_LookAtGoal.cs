@@ -36,6 +36,7 @@ public class s_LookAtGoal : MonoBehaviour {
             else
             {
                 updateArrow = true;
+                StopAllCoroutines();
                 StartCoroutine(PositionArrow());
             }
         }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Turns a drag into a jump: the drag vector, clamped to the player's local limits, gives the
-/// direction, and its length times jumpPowerMultiplier, capped at maxJumpPower, gives the speed.
+/// direction, and its length times jumpPowerMultiplier, capped at maxJumpPower while
+/// clampJumpPower is set, gives the speed.
 /// </summary>
 public class s_PlayerAction_Jump : MonoBehaviour {
 
@@ -302,7 +303,7 @@ public class s_PlayerAction_Jump : MonoBehaviour {
         // goes but not how fast. Example: drag length 150 with multiplier 5 gives 750, capped at
         // 500.
         jumpSpeed = jumpPowerMultiplier * jumpDir.magnitude;
-        jumpSpeedClamped = Mathf.Clamp(jumpSpeed, 0, maxJumpPower);
+        jumpSpeedClamped = clampJumpPower ? Mathf.Clamp(jumpSpeed, 0, maxJumpPower) : jumpSpeed;
 
         trajectoryScript.DrawTrajectory();
 
@@ -313,7 +314,7 @@ public class s_PlayerAction_Jump : MonoBehaviour {
     }
 
     public void UpdateCameraZoom() {
-        // Zoom runs from 0 to 1, because jumpSpeedClamped never exceeds maxJumpPower.
+        // Zoom runs from 0 to 1 while clampJumpPower keeps jumpSpeedClamped at most maxJumpPower.
         float zoomAmount = jumpSpeedClamped / maxJumpPower;
 
         if (!dontZoomWhenJumping && trajectoryScript.allowedDirection) {

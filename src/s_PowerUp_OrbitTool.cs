@@ -303,9 +303,9 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 	/// </summary>
 	IEnumerator hookCoRoutine()
 	{
-		// Gravity fields are switched off only when this flag is set, and switched back on after
+		// Gravity fields are switched off unless this flag is set, and switched back on after
 		// the loop.
-		if(gravityFieldsAffectPlayerWhenHooked)
+		if(!gravityFieldsAffectPlayerWhenHooked)
 		{
 			playerPhysicsScript.canBeAffectedByGravityFields = false;
 		}
@@ -357,7 +357,7 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 
 			yield return new WaitForEndOfFrame();
 		}
-		if(gravityFieldsAffectPlayerWhenHooked)
+		if(!gravityFieldsAffectPlayerWhenHooked)
 		{
 			playerPhysicsScript.canBeAffectedByGravityFields = true;
 		}
