@@ -265,6 +265,18 @@ public class HazardTests
         turret.SetTarget(Player.transform);             // as a target area does
         Host.Seconds(2);
         Assert.DoesNotContain(turret.bulletScripts, r => r.hasBeenShot);
+    }
+
+    [Fact]
+    public void TheStormKeepsLaunchingAfterOneOfItsMeteorsIsDestroyed()
+    {
+        Play(4);
+        Object.Destroy(Host.FindAll("StormMeteor(Clone)")[0]);
+        Host.Seconds(5);                                // past the destroyed meteor's turn
+        var meteors = Host.FindAll("StormMeteor(Clone)");
+        var broken = meteors.Select(m => m.transform.position).ToList();
+        Host.Seconds(4);                                // each of the others is launched again
+        Assert.Empty(meteors.Select(m => m.transform.position).Intersect(broken));
         Assert.Empty(Host.Exceptions);
     }
 }
