@@ -87,11 +87,15 @@ public class s_LevelTimer : MonoBehaviour
     public void LoadCheckpoint()
     {
         levelTime = savedTime;
-        // A continue plays on from the checkpoint: the level timer that the failure stopped counts again.
+        // A continue plays on from the checkpoint: the level timer or countdown that the failure stopped counts again.
+        playing = true;
         if (isLevelTimer)
         {
-            playing = true;
             StartCoroutine(LevelTimer());
+        }
+        else
+        {
+            StartCoroutine(CountdownCoroutine());
         }
     }
 

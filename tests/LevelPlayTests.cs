@@ -131,6 +131,10 @@ public class LevelPlayTests
         Host.Seconds(1);
         Assert.Equal(GameState.FailedLevel, Game.CurrentGameState());
         Assert.False(World.Find("LevelPassedPanel").activeSelf);
+        float left = countdown.timeToPlay;
+        Host.Click("ContinueButton");
+        Host.Seconds(1);
+        Assert.True(countdown.timeToPlay < left);       // the countdown goes on after a continue
     }
 
     [Fact]
