@@ -107,12 +107,13 @@ public class s_AdButton : MonoBehaviour {
             cooldownTimer.text = cooldown;
 
             // Once expired, the flag is cleared and the method re-runs to work out availability
-            // for a ready ad.
+            // for a ready ad, which it keeps.
             if (currentTime >= endTime)
             {
                 isOnCooldown = false;
                 CheckButtonStatus();
                 cooldownTimer.text = string.Empty;
+                return;
             }
         }
 

@@ -198,9 +198,6 @@ public class s_AdManager : MonoBehaviour
         }
         else
         {
-            // The Started status carries the zone left from the previous ad, because zoneId is
-            // reassigned only afterwards.
-            OnAdStatus(AdStatus.Started, zoneId);
             if (string.IsNullOrEmpty(zoneId))
             {
                 zoneId = null;
@@ -212,6 +209,8 @@ public class s_AdManager : MonoBehaviour
             {
                 //Show with the result callback handled in HandleShowResult
                 var options = new ShowOptions { resultCallback = HandleShowResult };
+                // Reported with this ad's zone, before the result that Show may report at once.
+                OnAdStatus(AdStatus.Started, zoneId);
                 Advertisement.Show(zoneId, options);
             }
         }

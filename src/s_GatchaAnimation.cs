@@ -26,9 +26,9 @@ public class s_GatchaAnimation : MonoBehaviour
         instance = this;
         AudioSource[] sources = GetComponents<AudioSource>();
         
-        // The component's AudioSources are assigned by order only when both fields were already
-        // set, which needs at least two sources on the object.
-        if (gatchaIdleAudioSource != null && gatchaAudioSource != null)
+        // The component's AudioSources are assigned by order when either field was left unset,
+        // which needs at least two sources on the object.
+        if (gatchaIdleAudioSource == null || gatchaAudioSource == null)
         {
             gatchaIdleAudioSource = sources[0];
             gatchaAudioSource = sources[1];
@@ -80,8 +80,8 @@ public class s_GatchaAnimation : MonoBehaviour
         if (gatchaSound != null && gatchaAudioSource != null)
         {
             gatchaAudioSource.PlayOneShot(gatchaSound);
+            gatchaAudioSource.Play();
         }
-        gatchaAudioSource.Play();
     }
     
     public void PlayChestCloseSound()

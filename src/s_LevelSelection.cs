@@ -71,15 +71,14 @@ public class s_LevelSelection : MonoBehaviour
         }
         FindLastLevelVisited();
         panCameraScript.SetMenuCameraToPlayerPosition();
-
-        if (playerTransform == null)
-        {
-            playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
-        }
     }
 
     private void SetUp()
     {
+        if (playerTransform == null)
+        {
+            playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+        }
         panCameraScript = Camera.main.GetComponent<s_PanCamera>();
         playerAnimationScript = playerTransform.GetComponent<s_PlayerMenuAnimation>();
         gameCont = s_GameController.gameControllerSingleton;

@@ -210,7 +210,7 @@ public class s_MenuLevelPlanet : MonoBehaviour {
             }
 
         }
-        else {
+        else if (nextPlanet != null) {
             SetLinePositions(this.transform.position, nextPlanet.position);
         }
         // Plays on every call, including the cases that only draw a static line.
@@ -271,6 +271,9 @@ public class s_MenuLevelPlanet : MonoBehaviour {
                 if (GameObject.FindGameObjectWithTag("GameUI").transform.Find("TransparentScreen"))
                     GameObject.FindGameObjectWithTag("GameUI").transform.Find("TransparentScreen").gameObject.SetActive(false);
             }
+        }
+        else if (GameObject.FindGameObjectWithTag("GameUI").transform.Find("TransparentScreen")) {
+            GameObject.FindGameObjectWithTag("GameUI").transform.Find("TransparentScreen").gameObject.SetActive(false);
         }
 
     }

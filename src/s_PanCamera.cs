@@ -162,9 +162,10 @@ public class s_PanCamera : MonoBehaviour {
 
     IEnumerator GoToPlayerInLevelMenu() {
 
-        // Ends once the x distance is within 1 unit; y is not tested. Each frame it moves
-        // menuCameraSlerpSpeed of the way, clamped to the menu limits.
-        while (transform.position.x - player.position.x >= 1 || transform.position.x - player.position.x <= -1) {
+        // Ends once the x distance to the player's x clamped to the menu limits is within 1 unit;
+        // y is not tested. Each frame it moves menuCameraSlerpSpeed of the way, clamped to the
+        // menu limits.
+        while (transform.position.x - Mathf.Clamp(player.position.x, menuPanLimitMinX, menuPanLimitMaxX) >= 1 || transform.position.x - Mathf.Clamp(player.position.x, menuPanLimitMinX, menuPanLimitMaxX) <= -1) {
 
             Vector3 newPos = Vector3.Slerp(transform.position, new Vector3(player.position.x, player.position.y, transform.position.z), menuCameraSlerpSpeed);
             Vector3 posClamped = new Vector3(Mathf.Clamp(newPos.x, menuPanLimitMinX, menuPanLimitMaxX), Mathf.Clamp(newPos.y, menuPanLimitMinY, menuPanLimitMaxY), newPos.z);

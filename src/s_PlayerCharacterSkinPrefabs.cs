@@ -308,11 +308,12 @@ public class s_PlayerCharacterSkinPrefabs : MonoBehaviour {
     private void SetParent(GameObject obj, Transform parentTransform)
     {
         Transform objTransform = obj.transform;
-        // Assigning parent keeps the world transform. Scale and local position are reset
-        // afterwards so the part sits on the bone at unit scale.
+        // Assigning parent keeps the world transform. Scale, local position and rotation are
+        // reset afterwards so the part sits on the bone at unit scale and turns with it.
         objTransform.parent = parentTransform;
         objTransform.localScale = Vector3.one;
         objTransform.localPosition = Vector3.zero;
+        objTransform.localRotation = Quaternion.identity;
     }
 
     public void SetSpriteRendererLayer(GameObject g, int orderInLayer)

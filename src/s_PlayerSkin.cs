@@ -25,8 +25,7 @@ public class s_PlayerSkin : MonoBehaviour
         anim = GetComponent<Animator>();
 
         // Empty or null saved names fall back to equippedSkinName inside the loader.
-        equippedSkinName = PlayerData.current.GetEquippedSkinName();
-        EquipSkin(LoadSkinFromResources(equippedSkinName));
+        EquipSkin(LoadSkinFromResources(PlayerData.current.GetEquippedSkinName()));
 
         if (disableTrailRenderer)
         {

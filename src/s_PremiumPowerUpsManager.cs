@@ -129,7 +129,7 @@ public class s_PremiumPowerUpsManager : MonoBehaviour {
 				}
 				break;
 			case PremiumPowerUp.Recovery:
-				if(scrapRecoverActive)
+				if(scrapRecoverActive && startTime < PlayerData.current.GetScrapRecoverEndTime())
 				{
 					endTime = PlayerData.current.GetScrapRecoverEndTime();
 				}
@@ -169,9 +169,9 @@ public class s_PremiumPowerUpsManager : MonoBehaviour {
 			doubleScrapObject.SetActive(false);
 		} else {
 			TimeSpan ts = doubleScrapCooldown - currentTime;
-			// Only the Minutes and Seconds parts are shown, so an hour or more left drops the
-			// hours, for example 1:05:30 shows as 05:30.
-			minutes = ts.Minutes;
+			// Whole minutes and the Seconds part are shown, so an hour or more left counts in
+			// minutes, for example 1:05:30 shows as 65:30.
+			minutes = (int)ts.TotalMinutes;
 			seconds = ts.Seconds;
 			string countdown = string.Format("{0:00}:{1:00}", minutes, seconds);
 			if(doubleScrapCooldownText)
@@ -200,7 +200,7 @@ public class s_PremiumPowerUpsManager : MonoBehaviour {
 
 		} else {
 			TimeSpan ts = scrapMagnetCooldown - currentTime;
-			minutes = ts.Minutes;
+			minutes = (int)ts.TotalMinutes;
 			seconds = ts.Seconds;
 			string countdown = string.Format("{0:00}:{1:00}", minutes, seconds);
 			if(scrapMagnetCooldownText)

@@ -139,7 +139,7 @@ public class s_SkinSelectionMenu : MonoBehaviour
             {
                 foreach (Transform skin in skinObjects)
                 {
-                    float distance = Vector2.Distance(skin.position, Camera.main.ScreenToWorldPoint(new Vector3(cameraPos.x, cameraPos.y, 0)));
+                    float distance = Vector2.Distance(skin.position, cameraPos);
                     // Closer skins get bigger: at distance 3 the magnitude is 1.5, then the vector
                     // is clamped to maxScaleMagnitude. At distance 0 the division gives infinity
                     // and the clamp caps it.

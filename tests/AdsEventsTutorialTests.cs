@@ -109,6 +109,35 @@ public class AdsEventsTutorialTests
     }
 
     [Fact]
+    public void AnAdButtonWhoseCooldownRanOutUnlocksWhenTheLevelPanelOpensAgain()
+    {
+        Restarted(d => d.energyAmount = 5);
+        s_AdManager.adManager.scrapRecoverCooldownInMinutes = 0;             // the energy ad's cooldown runs out at once
+        Host.Click("PlanetPlayButton");
+        Host.Seconds(0.5f);
+        Assert.True(Host.Click("NewEnergyButton"));
+        Host.Click("NewCloseButton");
+        Host.Seconds(0.5f);
+        Host.Click("PlanetPlayButton");
+        Host.Seconds(0.5f);
+        Assert.True(Interactable("NewEnergyButton"));
+        Assert.Equal("", Text("NewEnergyButtonCooldown"));
+    }
+
+    [Fact]
+    public void ARecoveryAdAfterTheLastRecoveryRanOutGivesAFullCharge()
+    {
+        World.BootToMenu();
+        PlayLevel(1);
+        Jump(113, -65, 6);
+        Assert.True(Host.Click("ScrapRecoverAdButton"));
+        Data.SetScrapRecoverEndTime(DateTime.UtcNow.AddMinutes(-40));        // the recovery ran out
+        s_AdManager.adManager.ShowRewardedAd(AdType.ScrapRecoverAd);
+        Assert.InRange((Data.GetScrapRecoverEndTime() - DateTime.UtcNow).TotalMinutes, 29, 30);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void TheLevelStartAdPlaysWithoutEnergyAndTheEndPanelsAdsRecoverOrDoubleTheScrapOnce()
     {
         World.BootToMenu();

@@ -42,6 +42,46 @@ public class MenuMapTests
         Assert.Equal(new Vector2(-2f, -3.4f), (Vector2)camera.position);
     }
 
+    /// <summary>The menu loaded again with set applied to its objects before their Start.</summary>
+    static void Reloaded(Action set)
+    {
+        World.BootToMenu();
+        Host.SceneLoaded += _ => set();
+        SceneManager.LoadScene(0);
+        Host.Frames(5);
+    }
+
+    [Fact]
+    public void WithoutAnAssignedPlayerTheMapFindsItByItsTag()
+    {
+        Reloaded(() => World.Get<s_LevelSelection>("LevelSelection").playerTransform = null);
+        Assert.True(On(1));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheLastPlanetDrawsNoLineAndTheOthersStillSetUp()
+    {
+        Reloaded(() => Planet(7).drawLine = true);
+        Assert.True(Planet(1).isUnlocked);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheLineToTheNextPlanetLeavesTheMapTappableWhenThePlayerIsOnItAlready()
+    {
+        Player(d =>
+        {
+            d.SetHighestLevelPassed(1);
+            d.SetLastLevelToVisit(1);
+        });
+        Host.Seconds(2);
+        Assert.False(World.Find("TransparentScreen").activeSelf);
+        TapPlanet(1);
+        Assert.True(On(1));
+        Assert.Empty(Host.Exceptions);
+    }
+
     [Fact]
     public void TappingAPlanetMovesThePlayerAndOpensItsPanelUnlessLockedOrUnderUI()
     {

@@ -52,6 +52,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheGiftChestTakesItsOwnAudioSourcesWhenUnsetAndOpensWithoutASoundSource()
+    {
+        World.BootToMenu();
+        Host.SetToggle("MusicToggle", true);
+        var gatcha = World.Get<s_GatchaAnimation>("GiftChest");
+        gatcha.gatchaIdleAudioSource = gatcha.gatchaAudioSource = null;    // left unassigned
+        PlayerData.current.AddScrapPoints(400);
+        OpenShop();
+        BuyChest();
+        Assert.True(gatcha.gatchaIdleAudioSource.mute);
+
+        gatcha.gatchaAudioSource = null;                                    // no sound source to play on
+        Assert.True(Host.Click("GiftChest"));
+        Assert.InRange(Premium, 10, 20);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void TheGiftPaysOnlyTheChestThatRolledIt()
     {
         World.BootToMenu();
@@ -237,6 +255,31 @@ public class ShopTests
         while (Text("SkinName") != "Spacesuit") Host.Click("PreviousSkin");
         Assert.True(World.Get<Button>("EquipSkin").interactable);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheSkinCarouselScalesTheSkinsByTheirDistanceToTheCamera()
+    {
+        World.BootToMenu();
+        Host.Click("SkinMenuButton");
+        Host.Frames(5);
+        Host.Click("NextSkin");
+        Host.Frames(3);
+        // Every skin is within 1.5 units of the camera, so each gets the largest scale.
+        Assert.Equal(2f, ((Vector2)World.Find("skin_blue").transform.localScale).magnitude, 3);
+    }
+
+    [Fact]
+    public void EquipmentPartsTurnWithTheirBones()
+    {
+        World.BootToMenu();
+        var arm = World.Get<s_PlayerCharacterSkinPrefabs>("EquipmentPlayer").LArm;
+        arm.localRotation = Quaternion.Euler(0, 0, 40);
+        Host.Click("SkinMenuButton");
+        Host.Frame();
+        Host.Click("EquipmentButton");
+        Host.Frame();
+        Assert.True(Quaternion.Angle(arm.rotation, arm.GetChild(0).rotation) < 0.01f);
     }
 
     [Fact]
