@@ -17,8 +17,8 @@ public class s_ShopTutorial : MonoBehaviour
     void Start()
     {
         // Runs only when the highest level passed is exactly 4 and the tutorial is not yet done.
-        if ((int)PlayerData.current.highestLevelPassed == 4 &&
-            (bool)!PlayerData.current.shopTutorialCompleted)
+        if (PlayerData.current.highestLevelPassed == 4 &&
+            !PlayerData.current.shopTutorialCompleted)
         {
             Tutorial();
         }
@@ -37,7 +37,7 @@ public class s_ShopTutorial : MonoBehaviour
 
         // A separate flag stops the scrap reward being paid twice if the tutorial restarts before
         // the purchase.
-        if ((bool)!PlayerData.current.shopTutorialRewardGiven)
+        if (!PlayerData.current.shopTutorialRewardGiven)
         {
             PlayerData.current.AddScrapPoints(scrapReward);
             PlayerData.current.shopTutorialRewardGiven = true;
@@ -65,7 +65,7 @@ public class s_ShopTutorial : MonoBehaviour
     public void BuyButtonPressed()
     {
         // Completion is saved only on the first buy; later buys do nothing here.
-        if ((bool) !PlayerData.current.shopTutorialCompleted)
+        if (!PlayerData.current.shopTutorialCompleted)
         {
             PlayerData.current.shopTutorialCompleted = true;
             SaveLoadData.Save();
