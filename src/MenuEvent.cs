@@ -17,8 +17,7 @@ public class MenuEvent {
 	/// <returns>A <see cref="System.String"/> that represents the current <see cref="MenuEvent"/>.</returns>
 	public override string ToString ()
 	{
-		string message = "Event ID: " + ID + "\nIsCompleted: " + isCompleted;
-		return message;
+		return "Event ID: " + ID + "\nIsCompleted: " + isCompleted;
 	}
 
 	public int ReturnEventID()

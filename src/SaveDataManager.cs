@@ -74,9 +74,7 @@ public class SaveDataManager : MonoBehaviour
 
     public override string ToString()
     {
-        var result = "GPv3:" + PlayerDataString + ":" + PlayerSkinsString + ":" + PlayerLevelProgressString + ":" + TotalPlayingTime.TotalHours.ToString(CultureInfo.InvariantCulture);
-
-        return result;
+        return "GPv3:" + PlayerDataString + ":" + PlayerSkinsString + ":" + PlayerLevelProgressString + ":" + TotalPlayingTime.TotalHours.ToString(CultureInfo.InvariantCulture);
     }
 
     public byte[] ToBytes()

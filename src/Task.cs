@@ -34,11 +34,10 @@ public class Task {
     /// </summary>
     /// <returns>Task data</returns>
     public override string ToString() {
-        string data = "Task ID: " + this.taskID 
+        return "Task ID: " + this.taskID 
             + "\nTask name: " + this.taskName 
             + "\nTask completion: " + this.isComplete 
             + "\nTask value: " + this.taskValue;
-        return data;
     }
 
     /// <summary>
@@ -78,13 +77,12 @@ public class Task {
     }
 
     public string TaskToString() {
-        string data = "taskData" +
+        return "taskData" +
             "#" + this.taskID + 
             "#" + this.taskName + 
             "#" + this.isComplete + 
             "#" + this.taskValue + 
             "#" + this.taskType +
             "#" + this.countType;
-        return data;
     }
 }

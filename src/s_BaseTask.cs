@@ -627,8 +627,7 @@ public class s_BaseTask : MonoBehaviour
     public Task GetTaskAsObject()
     {
         // Returns a new snapshot, so later changes to this task do not update it.
-        Task temp = new Task(taskID, taskName, scrapAmount, taskType, countType);
-        return temp;
+        return new Task(taskID, taskName, scrapAmount, taskType, countType);
     }
 
     public void GiveTaskReward()
