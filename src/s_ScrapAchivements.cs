@@ -45,11 +45,10 @@ public class s_ScrapAchivements : MonoBehaviour {
     /// </summary>
     public void AddScrapSpendingIncrements(int scrapAmount)
     {
-        int totalScrapCollected = scrapAmount;
         foreach (AchievementComponent achiComponent in scrapSpendingAchievements)
         {
             scrapSpendingKey = achiComponent.key;
-            AchievementManager.IncrementAchievement(scrapSpendingKey, totalScrapCollected);
+            AchievementManager.IncrementAchievement(scrapSpendingKey, scrapAmount);
         }
     }
 
