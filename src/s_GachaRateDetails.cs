@@ -42,15 +42,15 @@ public class s_GachaRateDetails : MonoBehaviour
                                     rareRarity.premiumFindChance + ultraRareRarity.premiumFindChance;
 
         //Set text
-        scrapRateCommon.text = Mathf.Round((float)commonRarity.normalFindChance / (float)totalNormalWeightedValue * 100).ToString();
-        scrapRateUncommon.text = Mathf.Round((float)uncommonRarity.normalFindChance / (float)totalNormalWeightedValue * 100).ToString();
-        scrapRateRare.text = Mathf.Round((float)rareRarity.normalFindChance / (float)totalNormalWeightedValue * 100).ToString();
-        scrapRateUltraRare.text = Mathf.Round((float)ultraRareRarity.normalFindChance / (float)totalNormalWeightedValue * 100).ToString();
+        scrapRateCommon.text = Mathf.Round((float)commonRarity.normalFindChance / totalNormalWeightedValue * 100).ToString();
+        scrapRateUncommon.text = Mathf.Round((float)uncommonRarity.normalFindChance / totalNormalWeightedValue * 100).ToString();
+        scrapRateRare.text = Mathf.Round((float)rareRarity.normalFindChance / totalNormalWeightedValue * 100).ToString();
+        scrapRateUltraRare.text = Mathf.Round((float)ultraRareRarity.normalFindChance / totalNormalWeightedValue * 100).ToString();
 
-        premiumRateCommon.text = Mathf.Round((float)commonRarity.premiumFindChance / (float)totalPremiumWeightedValue * 100).ToString();
-        premiumRateUncommon.text = Mathf.Round((float)uncommonRarity.premiumFindChance / (float)totalPremiumWeightedValue * 100).ToString();
-        premiumRateRare.text = Mathf.Round((float)rareRarity.premiumFindChance / (float)totalPremiumWeightedValue * 100).ToString();
-        premiumRateUltraRare.text = Mathf.Round((float)ultraRareRarity.premiumFindChance / (float)totalPremiumWeightedValue * 100).ToString();
+        premiumRateCommon.text = Mathf.Round((float)commonRarity.premiumFindChance / totalPremiumWeightedValue * 100).ToString();
+        premiumRateUncommon.text = Mathf.Round((float)uncommonRarity.premiumFindChance / totalPremiumWeightedValue * 100).ToString();
+        premiumRateRare.text = Mathf.Round((float)rareRarity.premiumFindChance / totalPremiumWeightedValue * 100).ToString();
+        premiumRateUltraRare.text = Mathf.Round((float)ultraRareRarity.premiumFindChance / totalPremiumWeightedValue * 100).ToString();
     }
 
     //Button
