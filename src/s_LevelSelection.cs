@@ -93,7 +93,7 @@ public class s_LevelSelection : MonoBehaviour
 
             planets = chapterScript.chapterLevels;
 
-            lastLevelToVisit = (int)PlayerData.current.lastLevelVisited;
+            lastLevelToVisit = PlayerData.current.lastLevelVisited;
 
             // The saved last level is clamped into the chapter's planet list. Below 1 falls back
             // to the first planet and past the end to the last.
