@@ -122,8 +122,7 @@ public class s_EnergyManager : MonoBehaviour
                 minutes = timeRemaining.Minutes;
                 seconds = timeRemaining.Seconds;
 
-                string text = string.Format("{0:00}:{1:00}", minutes, seconds);
-                regenCooldownText.text = text;
+                regenCooldownText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
             }
             else

@@ -280,8 +280,7 @@ public class s_MenuLevelPlanet : MonoBehaviour {
 
     public void PlayButtonPressed() {
         levelSelectionScript = s_LevelSelection.instance;
-        int thisLvl = this.level.value;
-        levelSelectionScript.OpenShopScreenBeforeLevel(thisLvl, this.levelNumber);
+        levelSelectionScript.OpenShopScreenBeforeLevel(this.level.value, this.levelNumber);
     }
 
     public void LoadLevel() {

@@ -301,8 +301,7 @@ public class s_PlayerCharacterSkinPrefabs : MonoBehaviour {
     private GameObject InstantiatePart(GameObject g)
     {
         // The part is spawned at the world origin; SetParent then moves it onto its bone.
-        GameObject instantObject = Instantiate(g, Vector3.zero, Quaternion.identity) as GameObject;
-        return instantObject;
+        return Instantiate(g, Vector3.zero, Quaternion.identity);
     }
 
     private void SetParent(GameObject obj, Transform parentTransform)
