@@ -63,7 +63,7 @@ public class Body : MonoBehaviour, IAbstractEquipmentItem
         }
 
         // Always runs, so the item name follows the object name even when parts are missing.
-        itemName = ((UnityEngine.Object)this.transform).name;
+        itemName = this.transform.name;
     }
 
 

@@ -114,10 +114,8 @@ public class s_PowerUpMenu : MonoBehaviour {
             return;
         }
 
-        // Both amounts are cast to int before they are displayed and used in the interactable
-        // checks.
-        _jetpackAmount = (int)PlayerData.current.jetpackAmount;
-        _orbitToolAmount = (int)PlayerData.current.ghookAmount;
+        _jetpackAmount = PlayerData.current.jetpackAmount;
+        _orbitToolAmount = PlayerData.current.ghookAmount;
         if (jetpackAmountText)
             jetpackAmountText.text = _jetpackAmount.ToString();
         if (orbitToolAmountText)
