@@ -97,8 +97,7 @@ public class s_LevelCanvasScript : MonoBehaviour
             // Needs at least three tasks and three description labels, or indexing throws.
             for (int i = 0; i < 3; i++)
             {
-                Task _t = t[i];
-                taskDescriptions[i].text = _t.GetName();
+                taskDescriptions[i].text = t[i].GetName();
 
                 Color c = taskDescriptions[i].color;
 

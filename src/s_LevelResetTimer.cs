@@ -53,9 +53,7 @@ public class s_LevelResetTimer : MonoBehaviour
             minutes = (int)t.TotalMinutes;
             seconds = t.Seconds;
 
-            string text = string.Format("{0:00}:{1:00}", minutes, seconds);
-
-            cooldownTimer.text = text;
+            cooldownTimer.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
         }
         else

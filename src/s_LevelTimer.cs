@@ -128,10 +128,7 @@ public class s_LevelTimer : MonoBehaviour
                 // Each tick takes 0.1 from the count, so 60 seconds takes 600 ticks of scaled
                 // time.
                 timeToPlay -= 0.1f;
-                string text = timeToPlay.ToString("0.00");
-               
-
-                timeText.text = text;
+                timeText.text = timeToPlay.ToString("0.00");
 
                 if (timeToPlay <= 0)
                 {
@@ -171,8 +168,7 @@ public class s_LevelTimer : MonoBehaviour
 
                 // Formats minutes:seconds:milliseconds, e.g. 75.3 gives 1:15:300; the last part
                 // can be three digits.
-                string text = string.Format("{0}:{1:00}:{2:00}", (int)levelTime / 60, (int)levelTime % 60, (int)(levelTime * 1000) % 1000);
-                timeText.text = text;
+                timeText.text = string.Format("{0}:{1:00}:{2:00}", (int)levelTime / 60, (int)levelTime % 60, (int)(levelTime * 1000) % 1000);
 
             }
 
