@@ -133,11 +133,11 @@ public class s_PowerUp_Jetpack : s_PowerUp_Base
 	/// </summary>
 	IEnumerator countCooldown(float time)
 	{
-		float time2 = time;
-		while (time2 > 0)
+		float timeLeft = time;
+		while (timeLeft > 0)
 		{
 			yield return new WaitForEndOfFrame();
-			time2 -= Time.deltaTime;
+			timeLeft -= Time.deltaTime;
 		}
 		onCooldown = false;
 	}

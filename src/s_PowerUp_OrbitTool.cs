@@ -371,11 +371,11 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 
 	IEnumerator countCooldown(float time)
 	{
-		float time2 = time;
-		while (time2 > 0)
+		float timeLeft = time;
+		while (timeLeft > 0)
 		{
 			yield return new WaitForEndOfFrame();
-			time2 -= Time.deltaTime;
+			timeLeft -= Time.deltaTime;
 		}
 		onCoolDown = false;
 	}
