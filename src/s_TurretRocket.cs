@@ -197,7 +197,6 @@ public class s_TurretRocket : MonoBehaviour {
     {
         Vector3 dir = target.transform.position - transform.position;
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        Quaternion rot = Quaternion.AngleAxis(angle, Vector3.forward);
-        return rot;
+        return Quaternion.AngleAxis(angle, Vector3.forward);
     }
 }
