@@ -33,8 +33,7 @@ public class s_Planet_BlackHole : MonoBehaviour, IAbstractPlanet
             s_PlayerPhysicsAndCollisions.instance.StopPlayerMovement();
             gravityScript.attract = false;
 
-            Transform t = s_PlayerGameObjectParts.instance.playerOxygenBubble;
-            t.GetComponent<SpriteRenderer>().enabled = false;
+            s_PlayerGameObjectParts.instance.playerOxygenBubble.GetComponent<SpriteRenderer>().enabled = false;
 
             // With its collider off, the black hole takes no further contacts after swallowing the
             // player.

@@ -11,8 +11,7 @@ public class s_Planet_FireHazard : MonoBehaviour, IAbstractPlanet
         if (g.tag == "Player")
         {
             s_PlayerPhysicsAndCollisions.instance.StopPlayerMovement();
-            Transform t = s_PlayerGameObjectParts.instance.playerOxygenBubble;
-            t.GetComponent<SpriteRenderer>().enabled = false;
+            s_PlayerGameObjectParts.instance.playerOxygenBubble.GetComponent<SpriteRenderer>().enabled = false;
             s_PlayerGameObjectParts.instance.playerTrailRenderer.GetComponent<s_PlayerTrailRenderer>().DisableTrail();
 
             // playedSound is never reset here, so the burn sound plays only on this planet's first
