@@ -13,7 +13,7 @@ public class s_BouncyWallTrigger : MonoBehaviour
 	// Use this for initialization
 	void Start () {
         animator = GetComponent<Animator>();
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
 	}
 
     // Update is called once per frame

@@ -6,7 +6,7 @@ public class s_ButtonSound : MonoBehaviour
 	void Start()
 	{
 		// Takes the shared sound instance; PlayButtonSound must not be called before Start.
-		s = s_SoundScript.audioSource;
+		s = s_SoundScript.instance;
 	}
 
 	public void PlayButtonSound()

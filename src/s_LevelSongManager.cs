@@ -44,7 +44,7 @@ public class s_LevelSongManager : MonoBehaviour {
     }
 
     public void PlaySong(AudioClip song) {
-        s_SoundScript.audioSource.PlayMusic(song);
+        s_SoundScript.instance.PlayMusic(song);
 
     }
 

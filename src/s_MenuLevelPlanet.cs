@@ -115,7 +115,7 @@ public class s_MenuLevelPlanet : MonoBehaviour {
 
         mainCamera = Camera.main;
 
-        s = s_SoundScript.audioSource;
+        s = s_SoundScript.instance;
 
         pData = PlayerData.current;
 

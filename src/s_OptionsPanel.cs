@@ -9,7 +9,7 @@ public class s_OptionsPanel : MonoBehaviour {
     s_SoundScript soundScript;
 
     private void Start() {
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
         // isOn is loaded from the mute state, so a checked toggle means muted.
         soundToggle.isOn = PlayerData.current.GetSFXMuteState();
         musicToggle.isOn = PlayerData.current.GetMusicMuteState();

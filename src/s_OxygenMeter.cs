@@ -71,7 +71,7 @@ public class s_OxygenMeter : MonoBehaviour {
 	void Start ()
 	{
 		currentOxygenAmount = maxOxygenAmount;
-		audioScript = s_SoundScript.audioSource;
+		audioScript = s_SoundScript.instance;
 		animationScript = s_PlayerGameObjectParts.instance.PlayerRenderer.GetComponent<s_PlayerAnimation> ();
 		
 		oxSliderScript = GameObject.FindGameObjectWithTag("OxygenSlider").GetComponent<s_OxygenSliderScript>();

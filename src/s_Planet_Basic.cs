@@ -9,7 +9,7 @@ public class s_Planet_Basic : MonoBehaviour, IAbstractPlanet
     {
         if (g.tag == "Player")
         {
-            s_SoundScript s = s_SoundScript.audioSource;
+            s_SoundScript s = s_SoundScript.instance;
             // Without the sound singleton the thump is simply skipped.
             if (s != null)
             {

@@ -8,7 +8,7 @@ public class s_Planet_Breaking : MonoBehaviour, IAbstractPlanet
 
     private void Start()
     {
-        s = s_SoundScript.audioSource;
+        s = s_SoundScript.instance;
     }
 
     public void StartPlanetEffect()
@@ -19,7 +19,7 @@ public class s_Planet_Breaking : MonoBehaviour, IAbstractPlanet
 
         if (g.tag == "Player")
         {
-            s_SoundScript a = s_SoundScript.audioSource;
+            s_SoundScript a = s_SoundScript.instance;
             if (a != null)
             {
                 a.PlayAudioClip(a.thumpSound);

@@ -18,7 +18,7 @@ public class s_Planet_FireHazard : MonoBehaviour, IAbstractPlanet
             // fatal touch. Later touches still kill the player.
             if (!playedSound)
             {
-                s_SoundScript s = s_SoundScript.audioSource;
+                s_SoundScript s = s_SoundScript.instance;
                 s.PlayAudioClip(s.burnSound);
                 playedSound = true;
             }

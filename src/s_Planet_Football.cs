@@ -26,7 +26,7 @@ public class s_Planet_Football : MonoBehaviour, IAbstractPlanet
     public void StartPlanetEffectGameObject(GameObject g)
     {
         layer = g.layer;
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
 
         // Layer membership test: OR-ing in the object's bit leaves the mask unchanged only if that
         // layer is included. For example, mask 0b0101 matches layer 2 (0b0100) but not layer 1.

@@ -12,7 +12,7 @@ public class s_Planet_PhysicsMeteor : MonoBehaviour, IAbstractPlanet
     public void StartPlanetEffectGameObject(GameObject g)
     {
         layer = g.layer;
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
 
         // The player check comes first, so a player only triggers the hit sound and never destroys
         // the meteor, whatever its layer.

@@ -33,7 +33,7 @@ public class s_Planet_PhysicsStormMeteor : MonoBehaviour, IAbstractPlanet
     public void StartPlanetEffectGameObject(GameObject g)
     {
         layer = g.layer;
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
 
         if (g.tag == "Player")
         {

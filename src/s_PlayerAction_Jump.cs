@@ -68,7 +68,7 @@ public class s_PlayerAction_Jump : MonoBehaviour {
         animationScript = s_PlayerGameObjectParts.instance.PlayerRenderer.GetComponent<s_PlayerAnimation>();
         guiCont = GameObject.FindGameObjectWithTag("GameUI").GetComponent<s_GameUIController>();
         checkpointScript = transform.GetComponent<s_CheckpointManager>();
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
         pinchScript = Camera.main.GetComponent<s_PinchZoom>();
         stateScript = s_PlayerState.instance;
 

@@ -57,7 +57,7 @@ public class s_PlayerDeath : MonoBehaviour {
         
         s_GameController.gameControllerSingleton.ChangeGameState(GameState.FailedLevel);
 
-        s_SoundScript s = s_SoundScript.audioSource;
+        s_SoundScript s = s_SoundScript.instance;
         s.PlayLoadedSoundAtPosition(s.failureSound, transform.position, false);
        
     }

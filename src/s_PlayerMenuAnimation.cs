@@ -33,7 +33,7 @@ public class s_PlayerMenuAnimation : MonoBehaviour {
     /// </summary>
     public void StartTransitionAnimation() {
         anim.SetTrigger(blackholeSuckTrigger);
-        s_SoundScript.audioSource.PlaySoundAtPosition(s_SoundScript.audioSource.teleportVortexSound, transform.position);
+        s_SoundScript.instance.PlaySoundAtPosition(s_SoundScript.instance.teleportVortexSound, transform.position);
     }
 
     /// <summary>
@@ -44,12 +44,12 @@ public class s_PlayerMenuAnimation : MonoBehaviour {
     }
 
     public void PlaySuckSound() {
-        s_SoundScript s = s_SoundScript.audioSource;
+        s_SoundScript s = s_SoundScript.instance;
         s.PlayLoadedSoundAtPosition(s.vortexSuckSound, transform.position);
     }
 
     public void PlaySpitSound() {
-        s_SoundScript s = s_SoundScript.audioSource;
+        s_SoundScript s = s_SoundScript.instance;
         s.PlayLoadedSoundAtPosition(s.vortexSpitSound, transform.position);
     }
 

@@ -50,7 +50,7 @@ public class s_PlayerVictory : MonoBehaviour
         s_PlayerState.instance.ChangePlayerState(PlayerState.Finished); //Change the player state
 
         //Play a sound
-        s_SoundScript s = s_SoundScript.audioSource;
+        s_SoundScript s = s_SoundScript.instance;
         s.PlayLoadedSoundAtPosition(s.victorySound, transform.position, false);
 
         //Tell the game we've won

@@ -29,7 +29,7 @@ public class s_PowerUp_Jetpack : s_PowerUp_Base
 
 	void Start ()
 	{
-		soundScript = s_SoundScript.audioSource;
+		soundScript = s_SoundScript.instance;
 		playerPhysics = s_PlayerPhysicsAndCollisions.instance;
 		powerUpMenuScript = s_PowerUpMenu.instance;
 	}

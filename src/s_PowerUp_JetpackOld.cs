@@ -37,7 +37,7 @@ public class s_PowerUp_JetpackOld : MonoBehaviour, IAbstractPowerup
 
     void Start ()
     {
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
 
         playerPhysics = s_PlayerPhysicsAndCollisions.instance;
     }

@@ -119,7 +119,7 @@ public class s_PowerUp_OrbitTool : s_PowerUp_Base
 
 	void Start ()
 	{
-		soundScript = s_SoundScript.audioSource;
+		soundScript = s_SoundScript.instance;
 		playerPhysicsScript = s_PlayerPhysicsAndCollisions.instance;
 		powerUpMenuScript = s_PowerUpMenu.instance;
 		playerOxygenScript = s_PlayerGameObjectParts.instance.PlayerParent.GetComponent<s_OxygenMeter>();

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class s_SoundScript : MonoBehaviour
 {
-    public static s_SoundScript audioSource;
+    public static s_SoundScript instance;
 
     [Header("Sources")]
     public AudioSource sourceSFX;
@@ -44,12 +44,12 @@ public class s_SoundScript : MonoBehaviour
 
     void Awake()
     {
-        if (audioSource != null && audioSource != this)
+        if (instance != null && instance != this)
         {
             Destroy(gameObject);
             return;
         }
-        audioSource = this;
+        instance = this;
         DontDestroyOnLoad(gameObject);
     }
 

@@ -53,7 +53,7 @@ public class s_SwitchController : MonoBehaviour
         }
 
 		currentTime = 0;
-		soundScript = s_SoundScript.audioSource;
+		soundScript = s_SoundScript.instance;
 	}
 
     void OnEnable()

@@ -26,7 +26,7 @@ public class s_TeleportVortex : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        soundScript = s_SoundScript.audioSource;
+        soundScript = s_SoundScript.instance;
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -27,14 +27,14 @@ public class StartTests
         string save = World.Boot();
         Host.SetToggle("SoundToggle", true);
         Host.SetToggle("MusicToggle", true);
-        Assert.True(s_SoundScript.audioSource.sourceSFX.mute);
-        Assert.True(s_SoundScript.audioSource.sourceMusic.mute);
+        Assert.True(s_SoundScript.instance.sourceSFX.mute);
+        Assert.True(s_SoundScript.instance.sourceMusic.mute);
 
         World.Boot(save);
         Assert.True(World.Get<Toggle>("SoundToggle").isOn);
-        Assert.True(s_SoundScript.audioSource.sourceMusic.mute);
+        Assert.True(s_SoundScript.instance.sourceMusic.mute);
         Host.SetToggle("MusicToggle", false);
-        Assert.False(s_SoundScript.audioSource.sourceMusic.mute);
+        Assert.False(s_SoundScript.instance.sourceMusic.mute);
         Assert.False(PlayerData.current.GetMusicMuteState());
     }
 
